@@ -1,0 +1,7 @@
+namespace Models;
+/// <summary>
+/// Empty class with no members; nothing in these files refers to it.
+/// </summary>
+public class Class1
+{
+}
