@@ -24,9 +24,9 @@ namespace MauiWFS8
         /// Only these dictionaries are offered by this build; the list order is the order callers
         /// enumerate them.
         /// </summary>
-        public IReadOnlyList<WfDictionary> SupportedDictionaryKeys { get; } = new List<WfDictionary> { WfDictionary.Wordfeud_ENGB2015, WfDictionary.Wordfeud_SPA, WfDictionary.Wordfeud_SWE, 
-                                                                                                        WfDictionary.Wordfeud_FIN, WfDictionary.Wordfeud_ENGUS, WfDictionary.Wordfeud_DAN,
-                                                                                                        WfDictionary.Wordfeud_NOR, WfDictionary.Wordfeud_NLD};
+        public IReadOnlyList<WfDictionary> SupportedDictionaryKeys { get; } = new List<WfDictionary> { WfDictionary.English_SOWPODS, WfDictionary.Spanish, WfDictionary.Swedish_AllForms, 
+                                                                                                        WfDictionary.Finish, WfDictionary.English_USA_TWL, WfDictionary.Danish,
+                                                                                                        WfDictionary.Norwegian_Bok, WfDictionary.Dutch};
 
         /// <summary>
         /// SolverAppNiceName is derived from SolverApp, so it must be set after SolverApp is

@@ -22,7 +22,7 @@ namespace MauiServices.Popups
             {
                 // The flag is saved before the store opens, so it stays set even if the launch
                 // fails or the user backs out without reviewing.
-                await settingsService.Save(SettingsKeys.WannaReview, true);
+                await settingsService.Save(SettingsKeys.HasReviewedApp, true);
                 await Launcher.OpenAsync(playStoreUrl);
                 // Close runs only after the launch call completes; if it throws, the popup stays
                 // open.

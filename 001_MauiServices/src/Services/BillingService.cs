@@ -13,12 +13,12 @@ namespace MauiServices.Services
 
         public async Task<bool> PurchaseProSubMonthAsync()
         {
-            return await PurchaseProductAsync(ProductId.ProSubMonth);
+            return await PurchaseProductAsync(ProductId.prosub);
         }
 
         public async Task<bool> PurchaseProAsync()
         {
-            return await PurchaseProductAsync(ProductId.Pro);
+            return await PurchaseProductAsync(ProductId.pro);
         }
 
 
@@ -40,7 +40,7 @@ namespace MauiServices.Services
                 {
                     case ProductId.None:
                         return false;
-                    case ProductId.Pro:
+                    case ProductId.pro:
                         purchase = await billing.PurchaseAsync(productId.ToString(), ItemType.InAppPurchase);
 
                         break;
@@ -48,7 +48,7 @@ namespace MauiServices.Services
                         purchase = await billing.PurchaseAsync(productId.ToString(), ItemType.InAppPurchase);
 
                         break;
-                    case ProductId.ProSubMonth:
+                    case ProductId.prosub:
                         purchase = await billing.PurchaseAsync(productId.ToString(), ItemType.Subscription);
 
                         break;
@@ -106,7 +106,7 @@ namespace MauiServices.Services
                     case ProductId.None:
                         return false;
 
-                    case ProductId.Pro:
+                    case ProductId.pro:
                         // Check for a purchase
                         purchases = await billing.GetPurchasesAsync(ItemType.InAppPurchase);
 
@@ -116,7 +116,7 @@ namespace MauiServices.Services
                         purchases = await billing.GetPurchasesAsync(ItemType.InAppPurchase);
 
                         break;
-                    case ProductId.ProSubMonth:
+                    case ProductId.prosub:
                         // Check for subscriptions that may have been purchased
                         purchases = await billing.GetPurchasesAsync(ItemType.Subscription);
 
@@ -148,7 +148,7 @@ namespace MauiServices.Services
 
         public async Task<bool?> CheckProPurchaseAsync()
         {
-            return await CheckProductPurchaseAsync(ProductId.Pro);
+            return await CheckProductPurchaseAsync(ProductId.pro);
         }
 
         public async Task<MyInAppBillingProduct?> GetMyInAppBillingProduct(ProductId productId)
@@ -167,11 +167,11 @@ namespace MauiServices.Services
                 ItemType itemType;
                 switch (productId)
                 {
-                    case ProductId.Pro:
+                    case ProductId.pro:
                     case ProductId.ProPlay:
                         itemType = ItemType.InAppPurchase;
                         break;
-                    case ProductId.ProSubMonth:
+                    case ProductId.prosub:
                         itemType =  ItemType.Subscription;
                         break;
 

@@ -14,39 +14,39 @@ namespace MauiServices.Services
 		{
 			var twoLetterISOCountryName = CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
 
-			if (solverApp == SolverApp.MinTants)
+			if (solverApp == SolverApp.WordsWithFriends)
 			{
-				return WfDictionary.RuskaOrdLista;
+				return WfDictionary.ENABLE;
 			}
-			else if (solverApp == SolverApp.DictionaryTwo)
+			else if (solverApp == SolverApp.ScrabbleGo)
 			{
-				return WfDictionary.ListedesMotsFrancais;
+				return WfDictionary.French;
 			}
-			else if (solverApp == SolverApp.WordFeud)
+			else if (solverApp == SolverApp.Wordfeud)
 			{
 				// This is the two-letter language code, not a country, so a Norwegian phone must
 				// report "no" to match; "nb" or "nn" fall to the Dutch default.
 				switch (twoLetterISOCountryName)
 				{
 					case "da":
-						return WfDictionary.DanskOrdbog;
+						return WfDictionary.Danish;
 					case "en":
-						return WfDictionary.EnglishDictionary;
+						return WfDictionary.English_SOWPODS;
 					case "fi":
-						return WfDictionary.FinskKielitoimiston;
+						return WfDictionary.Finish;
 					case "fr":
-						return WfDictionary.ListedesMotsFrancais;
+						return WfDictionary.French;
 					case "nl":
-						return WfDictionary.NederlandseWoordenlijst;
+						return WfDictionary.Dutch;
 					case "no":
-						return WfDictionary.NorskOrdbok;
+						return WfDictionary.Norwegian_Bok;
 					case "sv":
-						return WfDictionary.SveOrdlista;
+						return WfDictionary.Swedish_AllForms;
 					default:
-						return WfDictionary.NederlandseWoordenlijst;
+						return WfDictionary.Dutch;
 				}
 			}
-			return WfDictionary.NederlandseWoordenlijst;
+			return WfDictionary.Dutch;
 		}
     }
 }

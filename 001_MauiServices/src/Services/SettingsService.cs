@@ -63,7 +63,7 @@ namespace MauiServices.Services
 		{
             // The dictionary is stored as its enum name, so renaming an enum member makes old
             // saved values fail to parse and fall back to the default.
-            var selectedDictionary = await Get(SettingsKeys.DefaultDictionary, defaultDictionary.ToString());
+            var selectedDictionary = await Get(SettingsKeys.Dictionary, defaultDictionary.ToString());
 
             // A blank or unparsable saved value returns the caller's default rather than throwing.
             if (!string.IsNullOrWhiteSpace(selectedDictionary) && Enum.TryParse(selectedDictionary, out WfDictionary selectedDict))

@@ -147,13 +147,13 @@ namespace MauiServices.ViewModels
         {
             switch (appConfig.SolverApp)
             {
-                case SolverApp.WordFeud:
+                case SolverApp.Wordfeud:
                     Title = "WordFeud Solver";
                     break;
-                case SolverApp.WordGame:
+                case SolverApp.WordsWithFriends:
                     Title = "Words With Friends Solver";
                     break;
-                case SolverApp.MerriamWebsterWordGame:
+                case SolverApp.ScrabbleGo:
                     Title = "Scrabble Go Cheat";
                     break;
             }
@@ -161,14 +161,14 @@ namespace MauiServices.ViewModels
 
         public async Task<bool> CheckToShowReviewPopup()
         {
-            bool askAfterProPurchaseAlreadyDone = await settingsService.Get<bool>(SettingsKeys.SolverAppAskedReviewAfterProPurchase, false);
+            bool askAfterProPurchaseAlreadyDone = await settingsService.Get<bool>(SettingsKeys.HasReviewedApp, false);
             if (askAfterProPurchaseAlreadyDone)
             {
                 return false;
             }
 
-            bool hasPro = await settingsService.Get<bool>(SettingsKeys.HasPro, false);
-            bool hasProSub = await settingsService.Get<bool>(SettingsKeys.HasProSub, false);
+            bool hasPro = await settingsService.Get<bool>(SettingsKeys.ProLifeTimeBought, false);
+            bool hasProSub = await settingsService.Get<bool>(SettingsKeys.ProMontSubBought, false);
             // The review prompt is offered only to pro or subscription users, and only once the
             // solved-board total passes the configured threshold.
             if (!hasPro & !hasProSub)
@@ -234,44 +234,44 @@ namespace MauiServices.ViewModels
             {
                 switch (currentWfDict)
                 {
-                    case WfDictionary.DK:
+                    case WfDictionary.Danish:
                         FlagImagePath = "flag_round_denmark_3d_48.png";
                         break;
-                    case WfDictionary.NL:
+                    case WfDictionary.Dutch:
                         FlagImagePath = "flag_round_netherlands_3d_48.png";
                         break;
                     // Both Norwegian variants share one flag, as do the two Swedish variants
                     // below.
-                    case WfDictionary.NO_NB:
-                    case WfDictionary.NO_NN:
+                    case WfDictionary.Norwegian_Bok:
+                    case WfDictionary.Norwegian_Ny:
                         FlagImagePath = "flag_round_norway_3d_48.png";
                         break;
-                    case WfDictionary.UK:
+                    case WfDictionary.English_SOWPODS:
                         FlagImagePath = "flag_round_england_3d_48.png";
                         break;
-                    case WfDictionary.US_EN:
+                    case WfDictionary.English_USA_TWL:
                         FlagImagePath = "flag_round_us_en_3d_48.png";
                         break;
-                    case WfDictionary.US:
+                    case WfDictionary.ENABLE:
                         FlagImagePath = "flag_round_usa_3d_48.png";
                         break;
-                    case WfDictionary.FI:
+                    case WfDictionary.Finish:
                         FlagImagePath = "flag_round_finish_3d_48.png";
                         break;
-                    case WfDictionary.FR:
+                    case WfDictionary.French:
                         FlagImagePath = "flag_round_frensh_3d_48.png";
                         break;
-                    case WfDictionary.PT:
+                    case WfDictionary.Portugese:
                         FlagImagePath = "flag_round_portugese_3d_48.png";
                         break;
-                    case WfDictionary.ES:
+                    case WfDictionary.Spanish:
                         FlagImagePath = "flag_round_spanish_3d_48.png";
                         break;
-                    case WfDictionary.SE_SV:
-                    case WfDictionary.SE_FI:
+                    case WfDictionary.Swedish_AllForms:
+                    case WfDictionary.Swedish_Groundform:
                         FlagImagePath = "flag_round_sweden_3d_48.png";
                         break;
-                    case WfDictionary.DE:
+                    case WfDictionary.German:
                         FlagImagePath = "flag_round_germany_3d_48.png";
                         break;
                     default:
@@ -292,30 +292,30 @@ namespace MauiServices.ViewModels
             bool? proSubMonthIsBought;
             
             // first check the Pro = no subscription state
-            proPurchased = await billingService.CheckProductPurchaseAsync(ProductId.Pro);
+            proPurchased = await billingService.CheckProductPurchaseAsync(ProductId.pro);
             // A null (unknown) result leaves the stored flag unchanged. Only a definite true or
             // false is saved.
             if (proPurchased==true)
             {
-                await settingsService.Save(SettingsKeys.HasPro, true);
+                await settingsService.Save(SettingsKeys.ProLifeTimeBought, true);
             }
             
             if (proPurchased == false)
             {
-                await settingsService.Save(SettingsKeys.HasPro, false);
+                await settingsService.Save(SettingsKeys.ProLifeTimeBought, false);
             }
 
             // then check subscriptions
-            proSubMonthIsBought = await billingService.CheckProductPurchaseAsync(ProductId.ProSub);
+            proSubMonthIsBought = await billingService.CheckProductPurchaseAsync(ProductId.prosub);
 
             if (proSubMonthIsBought==true)
             {
-                await settingsService.Save(SettingsKeys.HasProSub, true);
+                await settingsService.Save(SettingsKeys.ProMontSubBought, true);
             }
 
             if (proSubMonthIsBought == false)
             {
-                await settingsService.Save(SettingsKeys.HasProSub, false);
+                await settingsService.Save(SettingsKeys.ProMontSubBought, false);
             }
 
             // Returns true only if at least one product is confirmed purchased. Unknown counts as
@@ -328,7 +328,7 @@ namespace MauiServices.ViewModels
             try
             {
                 // set the key count and default one of -1 meaning it has never been set
-                int keysLeft = await settingsService.Get<int>(SettingsKeys.SolverAppKeysInt, -1).ConfigureAwait(false);
+                int keysLeft = await settingsService.Get<int>(SettingsKeys.Keys, -1).ConfigureAwait(false);
                 // Ensure it only adds keys once and ONLY the first time the app starts.
                 if (keysLeft == -1)
                 {
@@ -372,28 +372,28 @@ namespace MauiServices.ViewModels
         {
             try
             {
-                bool? proSubMonthIsBought = await billingService.CheckProductPurchaseAsync(ProductId.ProSub);
+                bool? proSubMonthIsBought = await billingService.CheckProductPurchaseAsync(ProductId.prosub);
 
                 // A null result means the purchase state is unknown, so the cached setting is left
                 // as it was rather than overwritten.
                 if (proSubMonthIsBought == true)
                 {
-                    await settingsService.Save(SettingsKeys.HasProSub, true);
+                    await settingsService.Save(SettingsKeys.ProMontSubBought, true);
                 }
                 else if (proSubMonthIsBought == false)
                 {
-                    await settingsService.Save(SettingsKeys.HasProSub, false);
+                    await settingsService.Save(SettingsKeys.ProMontSubBought, false);
                 }
 
-                bool? proPurchased = await billingService.CheckProductPurchaseAsync(ProductId.Pro);
+                bool? proPurchased = await billingService.CheckProductPurchaseAsync(ProductId.pro);
 
                 if (proPurchased == true)
                 {
-                    await settingsService.Save(SettingsKeys.HasPro, true);
+                    await settingsService.Save(SettingsKeys.ProLifeTimeBought, true);
                 }
                 else if (proPurchased == false)
                 {
-                    await settingsService.Save(SettingsKeys.HasPro, false);
+                    await settingsService.Save(SettingsKeys.ProLifeTimeBought, false);
                 }
                 // The lock count is always derived from settings, so a server answer and the
                 // cached fallback go through the same rules.
@@ -408,7 +408,7 @@ namespace MauiServices.ViewModels
 
         private async Task CheckProProductsFromSettingsUpdateSolutionLockStatus()
         {
-            bool hasProSub = await settingsService.Get<bool>(SettingsKeys.HasProSub, false).ConfigureAwait(false);
+            bool hasProSub = await settingsService.Get<bool>(SettingsKeys.ProMontSubBought, false).ConfigureAwait(false);
             if (hasProSub)
             {
                 LockedSolutions = appConfig.ProVersionLockedSolutions;
@@ -416,7 +416,7 @@ namespace MauiServices.ViewModels
                 return;
             }
 
-            bool hasPro = await settingsService.Get<bool>(SettingsKeys.HasPro, false).ConfigureAwait(false);
+            bool hasPro = await settingsService.Get<bool>(SettingsKeys.ProLifeTimeBought, false).ConfigureAwait(false);
             if (hasPro)
             {
                 LockedSolutions = appConfig.ProVersionLockedSolutions;
@@ -664,7 +664,7 @@ namespace MauiServices.ViewModels
                 FontAttributes = FontAttributes.Italic
             });
 
-            if(appConfig.SolverApp == SolverApp.WordGame)
+            if(appConfig.SolverApp == SolverApp.WordsWithFriends)
             {
                 // check if the errors contains tile style or erotic or profanity
                 if (_ocrResult.OcrErrors.Any(x=> x.ErrorType == OcrErrorType.TileStyleError || x.ErrorType == OcrErrorType.OCRTileEroticFlag || x.ErrorType == OcrErrorType.OCRTileProfanityFlag))
@@ -901,7 +901,7 @@ $"Hi Support Team,\n\nThis is my device information:\n\n{deviceInfoTxt}\n\nThere
 
         public async Task SetDeletePicFromSettingsAsync()
         {
-            DeletePhotoAfterUse = await settingsService.Get<bool>(SettingsKeys.SolverAppDeletePhoto, false);
+            DeletePhotoAfterUse = await settingsService.Get<bool>(SettingsKeys.DeletePic, false);
         }
 
         public async Task SetStatusMessage(string statusMessage)
@@ -914,7 +914,7 @@ $"Hi Support Team,\n\nThis is my device information:\n\n{deviceInfoTxt}\n\nThere
 
         private async Task<List<RackTile>> GetRackTilesToUseAsync(List<RackTile> allRackTilesInclBlanks)
         {
-            bool useBlanksSetting = await settingsService.Get<bool>(SettingsKeys.UseBlankTiles, true).ConfigureAwait(false);
+            bool useBlanksSetting = await settingsService.Get<bool>(SettingsKeys.UseBlanks, true).ConfigureAwait(false);
             // Non-blank tiles are always kept. Blank tiles are kept only if the setting allows
             // them, and that setting defaults to on.
             return allRackTilesInclBlanks.Where(rt => !rt.IsBlank || useBlanksSetting).ToList();
@@ -998,9 +998,9 @@ $"Hi Support Team,\n\nThis is my device information:\n\n{deviceInfoTxt}\n\nThere
         {
             switch (solverApp)
             {
-                case SolverApp.WordFeud:
+                case SolverApp.Wordfeud:
                     return new[] { "wordfeud://" }; // Deep link til WordFeud
-                case SolverApp.WordGame: // Words
+                case SolverApp.WordsWithFriends: // Words
                     // words://, words3://, wordswithfriends://, and wordswithfriends3://.
                     return new[] {
                         "words://",
@@ -1017,15 +1017,15 @@ $"Hi Support Team,\n\nThis is my device information:\n\n{deviceInfoTxt}\n\nThere
         {
             switch (solverApp)
             {
-                case SolverApp.WordFeud:
+                case SolverApp.Wordfeud:
                     return new string[] {
                         "com.hbwares.wordfeud.full",
                         "com.hbwares.wordfeud.free" };
-                case SolverApp.WordGame:
+                case SolverApp.WordsWithFriends:
                     return new string[] {
                         "com.zynga.words3",
                         "com.zynga.words" };
-                case SolverApp.MerriamWebsterWordGame:
+                case SolverApp.ScrabbleGo:
                     return new string[]
                     {
                         "com.pieyel.scrabble"
@@ -1037,14 +1037,14 @@ $"Hi Support Team,\n\nThis is my device information:\n\n{deviceInfoTxt}\n\nThere
 
         private string[] GetGameURIs(SolverApp solverApp)
         {
-            if (solverApp == SolverApp.WordFeud)
+            if (solverApp == SolverApp.Wordfeud)
             {
                 return new[] { "package:com.hbwares.wordfeud.full", // Android app package names
                                  "package:com.hbwares.wordfeud.free",
                                  "package:com.hbwares.wordfeud",
                                  "wordfeud://" };
             } 
-            else if (solverApp == SolverApp.WordGame)
+            else if (solverApp == SolverApp.WordsWithFriends)
             {
                 return new[] { "package:com.zynga.words3", // Android app package names
                                  "package:com.zynga.words2",

@@ -64,7 +64,7 @@ public class HelpViewModel(
         {
             // English is passed as the fallback when no dictionary has been selected; the result
             // feeds the device information text.
-            var dict = await _settingsService.GetSelectedDictionary(WfDictionary.English);
+            var dict = await _settingsService.GetSelectedDictionary(WfDictionary.English_SOWPODS);
 
             string subject = "Support Request for " + _appConfig.SolverAppNiceName;
 

@@ -82,14 +82,14 @@ public partial class PurchaseViewModel : BaseViewModel
         {
             // Lifetime wins over the subscription; at most one of the two flags ends up true, and
             // the subscription is only queried when lifetime is not owned.
-            if (await billingService.CheckProductPurchaseAsync(ProductId.ProLifetime) == true)
+            if (await billingService.CheckProductPurchaseAsync(ProductId.pro) == true)
             {
                 HasProLifetime = true;
                 HasProMonthSubscription = false;
             }
             else
             {
-                bool hasSubscription = await billingService.CheckProductPurchaseAsync(ProductId.ProSub) == true;
+                bool hasSubscription = await billingService.CheckProductPurchaseAsync(ProductId.prosub) == true;
                 HasProLifetime = false;
                 HasProMonthSubscription = hasSubscription;
             }
@@ -120,12 +120,12 @@ public partial class PurchaseViewModel : BaseViewModel
     {
         try
         {
-            var lifetime = await billingService.GetMyInAppBillingProduct(ProductId.ProLifetime);
+            var lifetime = await billingService.GetMyInAppBillingProduct(ProductId.pro);
             // A missing product falls back to a fixed display price. If the first lookup throws,
             // the monthly price keeps its "Loading..." text.
             LifetimeProPrice = lifetime?.LocalizedPrice
                                   ?? "14,99 EUR";
-            var sub = await billingService.GetMyInAppBillingProduct(ProductId.ProSub);
+            var sub = await billingService.GetMyInAppBillingProduct(ProductId.prosub);
             MonthlyProPrice = sub?.LocalizedPrice
                                   ?? "3.00 EUR";
         }
@@ -166,29 +166,29 @@ public partial class PurchaseViewModel : BaseViewModel
 
     public async Task BuyProLifetimeAsync()
     {
-        bool success = await billingService.PurchaseProductAsync(ProductId.ProLifetime);
+        bool success = await billingService.PurchaseProductAsync(ProductId.pro);
         if (success == true)
         {
             HasProLifetime = true;
             // Only the local flag is saved here; UpdateUI is not called, so the visible texts
             // change only on the next refresh.
-            await settingsService.Save(SettingsKeys.ProLifetime, true);
+            await settingsService.Save(SettingsKeys.ProLifeTimeBought, true);
         }
     }
 
     public async Task BuyProSubscriptionAsync()
     {
-        bool success = await billingService.PurchaseProductAsync(ProductId.ProSub);
+        bool success = await billingService.PurchaseProductAsync(ProductId.prosub);
         if (success == true)
         {
             HasProMonthSubscription = true;
-            await settingsService.Save(SettingsKeys.ProMonthSub, true);
+            await settingsService.Save(SettingsKeys.ProMontSubBought, true);
         }
     }
 
     public async Task Buy20KeysAsync()
     {
-        bool success = await billingService.PurchaseProductAsync(ProductId.Keys20);
+        bool success = await billingService.PurchaseProductAsync(ProductId.keys20);
         if (success == true)
         {
             // One extra key is added to match the stored offset that UpdateKeysFromSettingsAsync

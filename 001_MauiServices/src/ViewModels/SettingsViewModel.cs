@@ -87,7 +87,7 @@ public partial class SettingsViewModel : BaseViewModel
 
     private async Task SaveRowsAndColumnsSettingAsync()
     {
-        await settingsService.Save(SettingsKeys.BoardRowsAndColumns, SelectedRowsAndColumns.Key);
+        await settingsService.Save(SettingsKeys.RowsAndColumns, SelectedRowsAndColumns.Key);
     }
 
     private void SetRowsAndColumnsOptions(SolverApp solverApp)
@@ -105,7 +105,7 @@ public partial class SettingsViewModel : BaseViewModel
                 new(15, $"{15} x {15}")
             ],
             SolverApp.dabble => x15Selection,
-            SolverApp.Hexica => [
+            SolverApp.WordsWithFriends => [
                 new(11,  $"{11} x {11}"),
                 new(15, $"{15} x {15}")
             ],
@@ -175,7 +175,7 @@ public partial class SettingsViewModel : BaseViewModel
     public async Task<int> GetKeys()
     {
         // -1 is returned when no bank has been stored.
-        return await settingsService.Get<int>(SettingsKeys.Bank, -1);
+        return await settingsService.Get<int>(SettingsKeys.Keys, -1);
     }
 
     public async Task AddKeys(int keys)
@@ -185,7 +185,7 @@ public partial class SettingsViewModel : BaseViewModel
 
     public async Task RemoveAllKeys()
     {
-        await settingsService.RemoveSetting(SettingsKeys.Bank);
+        await settingsService.RemoveSetting(SettingsKeys.Keys);
     }
 
     [RelayCommand]
@@ -206,13 +206,13 @@ public partial class SettingsViewModel : BaseViewModel
             UseBlanks = await settingsService.Get<bool>(SettingsKeys.UseBlanks, true);
             DeletePic = await settingsService.Get<bool>(SettingsKeys.DeletePic, false);
 
-            var storedRowsAndColumnsValue = await settingsService.Get<int>(SettingsKeys.BoardRowsAndColumns, 15);
+            var storedRowsAndColumnsValue = await settingsService.Get<int>(SettingsKeys.RowsAndColumns, 15);
             
             // FirstOrDefault returns the default pair (key 0, null text) when the stored size is
             // not offered for this app.
             SelectedRowsAndColumns = RowsAndColumnsOptions.FirstOrDefault(option => option.Key == storedRowsAndColumnsValue);
             
-            var storedDictionaryKey = await settingsService.Get<string>(SettingsKeys.SelectedLanguage, defaultDictionary.ToString());
+            var storedDictionaryKey = await settingsService.Get<string>(SettingsKeys.Dictionary, defaultDictionary.ToString());
 
             // Only a stored key that parses as WfDictionary changes the selection; any other value
             // leaves it as it is.
@@ -240,7 +240,7 @@ public partial class SettingsViewModel : BaseViewModel
     [RelayCommand]
     async Task SaveDictionarySettingAsync(string dictionaryKey)
     {
-        await settingsService.Save(SettingsKeys.SelectedLanguage, dictionaryKey);
+        await settingsService.Save(SettingsKeys.Dictionary, dictionaryKey);
         // The message is sent after the save, so receivers that read the setting get the new key.
         WeakReferenceMessenger.Default.Send(new DictionaryChangedMessage(dictionaryKey));
     }
@@ -261,19 +261,19 @@ public partial class SettingsViewModel : BaseViewModel
 
     public async Task<bool> RestoreProPurchase()
     {
-        var proIsBought = await billingService.CheckProductPurchaseAsync(ProductId.EnableProFeatures);
+        var proIsBought = await billingService.CheckProductPurchaseAsync(ProductId.pro);
         // Each flag is written only when the result is exactly true or false; any other result
         // keeps the stored flag.
         if (proIsBought == true)
-            await settingsService.Save(SettingsKeys.ProPurchased, true);
+            await settingsService.Save(SettingsKeys.ProLifeTimeBought, true);
         if (proIsBought == false)
-            await settingsService.Save(SettingsKeys.ProPurchased, false);
+            await settingsService.Save(SettingsKeys.ProLifeTimeBought, false);
 
-        var proSubMonthIsBought = await billingService.CheckProductPurchaseAsync(ProductId.SubscriptionMonth0);
+        var proSubMonthIsBought = await billingService.CheckProductPurchaseAsync(ProductId.prosub);
         if (proSubMonthIsBought == true)
-            await settingsService.Save(SettingsKeys.ProSubMonthPurchased, true);
+            await settingsService.Save(SettingsKeys.ProMontSubBought, true);
         if (proSubMonthIsBought == false)
-            await settingsService.Save(SettingsKeys.ProSubMonthPurchased, false);
+            await settingsService.Save(SettingsKeys.ProMontSubBought, false);
 
         // Either the one-time pro purchase or the monthly subscription counts as pro.
         return (proIsBought == true || proSubMonthIsBought == true);

@@ -71,15 +71,15 @@ namespace ServicesWFS8.Services
 
             if (IsColorMatch(currentPixelColor, ColorSet.Tile_Colors))
             {
-                return CellTypeEnm.Tile;
+                return CellTypeEnm.Letter;
             }
 
             if (IsColorMatch(currentPixelColor, ColorSet.EmptyCell_Grey_Colors))
             {
-                return CellTypeEnm.EmptyCell;
+                return CellTypeEnm.Empty;
             }
 
-            if (ColorSet.SolverApp == SolverApp.Zyzzyva)
+            if (ColorSet.SolverApp == SolverApp.WordsWithFriends)
             {
                 if (IsColorMatch(currentPixelColor, ColorSet.QW_Bonus_Colors))
                 {
@@ -91,7 +91,7 @@ namespace ServicesWFS8.Services
                 }
             }
 
-            return CellTypeEnm.Tile;
+            return CellTypeEnm.Letter;
         }
 
         /// <summary>
@@ -738,15 +738,15 @@ namespace ServicesWFS8.Services
 
             if (IsColorMatch(currentPixelColor, ColorSet.Tile_Colors))
             {
-                return CellTypeEnm.Tile;
+                return CellTypeEnm.Letter;
             }
 
             if (IsColorMatch(currentPixelColor, ColorSet.EmptyCell_Grey_Colors))
             {
-                return CellTypeEnm.EmptyCell;
+                return CellTypeEnm.Empty;
             }
 
-            return CellTypeEnm.Undefined;
+            return CellTypeEnm.Unknown;
         }
         /// <summary>
         /// On a null source, a rectangle outside the bitmap or an empty rectangle, the source

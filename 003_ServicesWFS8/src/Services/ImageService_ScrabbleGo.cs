@@ -1,11 +1,8 @@
 using Models.Models;
-using Services.Services;
 using ServicesWFS8.StaticData;
-using ServicesWFS8.Utilities;
 using SkiaSharp;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using static Services.Utilities.MatchingColors;
 
 
 namespace ServicesWFS8.Services
@@ -22,12 +19,12 @@ namespace ServicesWFS8.Services
         public ImageService_ScrabbleGo() : base(
             new ColorSetScrabbleGo(),
             new IgnoreEdges(
-                ignoreLeftEdge: true,
-                ignoreTopEdge: false,
-                ignoreRightEdge: false,
-                ignoreBottomEdge: false,
-                edgeMargin: 5,
-                new ColorSetScrabbleGo().LetterColors
+                left: true,
+                top: false,
+                right: false,
+                bottom: false,
+                positionsOnEdge: 5,
+                colorSetToIgnore: new ColorSetScrabbleGo().LetterColors
                 ))
         {
 
@@ -137,26 +134,26 @@ namespace ServicesWFS8.Services
             var colorToCheck = GetPixelColorToAccessBoardCellType(boardBitmap, letterRectangle);
 
             if (IsColorMatch(colorToCheck, ColorSet.TL_Bonus_Colors, 20))
-                return CellTypeEnm.BonusTL;
+                return CellTypeEnm.TL;
             else if (IsColorMatch(colorToCheck, ColorSet.DL_Bonus_Colors, 20))
-                return CellTypeEnm.BonusDL;
+                return CellTypeEnm.DL;
             else if (IsColorMatch(colorToCheck, ColorSet.TW_Bonus_Colors, 20))
-                return CellTypeEnm.BonusTW;
+                return CellTypeEnm.TW;
             else if (IsColorMatch(colorToCheck, ColorSet.DW_Bonus_Colors, 20))
             {
                 // The centre square carries the DW colour but is classified as an empty grey cell.
                 if (gridCells.IsCenterCell(x, y))
-                    return CellTypeEnm.Grey;
+                    return CellTypeEnm.Empty;
                 else
-                    return CellTypeEnm.BonusDW;
+                    return CellTypeEnm.DW;
             }
             else if (IsColorMatch(colorToCheck, ColorSet.Tile_Colors, 20))
-                return CellTypeEnm.Tile;
+                return CellTypeEnm.Letter;
             else if (IsColorMatch(colorToCheck, ColorSet.EmptyCell_Grey_Colors, 20))
-                return CellTypeEnm.Grey;
+                return CellTypeEnm.Empty;
 
             // A colour that matches no set is treated as a tile.
-            return CellTypeEnm.Tile;
+            return CellTypeEnm.Letter;
         }
 
 

@@ -1,11 +1,8 @@
 using Models.Models;
-using Services.Services;
 using ServicesWFS8.StaticData;
-using ServicesWFS8.Utilities;
 using SkiaSharp;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using static Services.Utilities.MatchingColors;
 
 namespace ServicesWFS8.Services
 {
@@ -21,12 +18,12 @@ namespace ServicesWFS8.Services
         public ImageService_Wordfeud() : base(
             new ColorSetWordfeud(),
             new IgnoreEdges(
-                ignoreLeftEdge: true,
-                ignoreTopEdge: false,
-                ignoreRightEdge: false,
-                ignoreBottomEdge: false,
-                edgeMargin: 5,
-                colorsToIgnoreForIgnoreEdge: new ColorSetWordfeud().LetterColors
+                left: true,
+                top: false,
+                right: false,
+                bottom: false,
+                positionsOnEdge: 5,
+                colorSetToIgnore: new ColorSetWordfeud().LetterColors
                 ))
         {
 
@@ -243,7 +240,7 @@ namespace ServicesWFS8.Services
             var xEnd = bitmap.Width;
             var tryMargin = 0.6m;
             var tryMax = 10;
-            var x = GetLinePosition(ignoreEdges, ColorSet.AnyCellColors, Direction.Vertical, checkFromOutside: false, bitmap,
+            var x = GetLinePosition(ignoreEdges, ColorSet.AnyCellColors, Direction.Vertical, forwards: false, bitmap,
                 xEnd - 3, xEnd, yLowEnd, yHighEnd, tryMargin, tryMax);
             if (x > -1)
             {
@@ -303,7 +300,7 @@ namespace ServicesWFS8.Services
             var tryMarginTakeOut = 0.98m;
             var tryMaxTakeOut = 5;
             // take out
-            var x = GetLinePosition(ignoreEdges: true, ColorSet.OutsideBoardColors, direction, false, bitmap,
+            var x = GetLinePosition(isColor: true, ColorSet.OutsideBoardColors, direction, false, bitmap,
                 xLowStart, xHighStart, yEnd, yStart, tryMarginTakeOut, tryMaxTakeOut);
 
             if (x == -1)
@@ -317,7 +314,7 @@ namespace ServicesWFS8.Services
             var tryMargin = 0.45m;
             var tryMax = 5;
             // Searches downward, from one row inside, for the first border row.
-            var top = GetLinePosition(ignoreEdges: false, colorsThatWillIdentifyBoardStart, direction, true, bitmap,
+            var top = GetLinePosition(isColor: false, colorsThatWillIdentifyBoardStart, direction, true, bitmap,
                 xLowStart, xHighStart, x, yStart, tryMargin, tryMax);
 
 
@@ -331,7 +328,7 @@ namespace ServicesWFS8.Services
                 var tryMargin2 = 0.45m;
                 var tryMax2 = 10;
                 // Try to find an alternative border - non the little noise
-                var yTry = GetLinePosition(ignoreEdges: false, colorsThatWillIdentifyBoardStart, direction, true, bitmap,
+                var yTry = GetLinePosition(isColor: false, colorsThatWillIdentifyBoardStart, direction, true, bitmap,
                     xLowStart, xHighStart, y2, yStart, tryMargin2, tryMax2);
                 if (yTry > -1)
                     top = yTry;
@@ -495,7 +492,7 @@ namespace ServicesWFS8.Services
                 var checkLeft = GetLinePosition(true,
                     ColorSet.Tile_Colors,
                     Direction.Vertical,
-                    checkFromOutside: true,
+                    forwards: true,
                     screenshotSKBitmap,
                     paintLeft,
                     screenshotSKBitmap.Width,
@@ -514,7 +511,7 @@ namespace ServicesWFS8.Services
                 var checkRight = GetLinePosition(false,
                     ColorSet.Tile_Colors,
                     Direction.Vertical,
-                    checkFromOutside: true,
+                    forwards: true,
                     screenshotSKBitmap,
                     paintLeft,
                     screenshotSKBitmap.Width,

@@ -20,7 +20,7 @@ namespace ServicesWFS8.Services
         /// ignoring. Only the top edge is ignored, with colour tolerance 5.
         /// </summary>
         public ImageService_WordsWithFriends() :
-            base(new ColorSetWordsWithFriends(), new IgnoreEdges(topEdge: true, bottomEdge: false, leftEdge: false, rightEdge: false, colorIgnoreTol: 5, new ColorSetWordsWithFriends().LetterColors))
+            base(new ColorSetWordsWithFriends(), new IgnoreEdges(top: true, bottom: false, left: false, right: false, positionsOnEdge: 5, colorSetToIgnore: new ColorSetWordsWithFriends().LetterColors))
         {
         }
 
@@ -98,11 +98,11 @@ namespace ServicesWFS8.Services
             int halfInnerBorderWidth = 0;
             if (is11x11Board)
             {
-                halfInnerBorderWidth = GetHalfInnerBorderWidth(sKBitmap, 10, 1240, isHorizontal: true);
+                halfInnerBorderWidth = GetHalfInnerBorderWidth(sKBitmap, 10, 1240, useWidth: true);
             }
             else
             {
-                halfInnerBorderWidth = GetHalfInnerBorderWidth(sKBitmap, 7, 1080, isHorizontal: true);
+                halfInnerBorderWidth = GetHalfInnerBorderWidth(sKBitmap, 7, 1080, useWidth: true);
             }
 
             int innerEdgeVerticalColor = 10;
@@ -177,7 +177,7 @@ namespace ServicesWFS8.Services
                     bottom: boardBottom
                 ),
                 rows: rows,
-                cols: cols
+                columns: cols
             );
         }
 
@@ -205,12 +205,12 @@ namespace ServicesWFS8.Services
                 Models.Models.Direction.Horizontal,
                 logMe,
                 bitmap,
-                xLeftOffset: xLeftOffsetParam,
-                xRightOffset: bitmap.Width - xLeftOffsetParam,
-                yTop: verticalYTop,
-                yBottom: verticalYBottom,
-                matchRationTol: filledmatchRatiobgParam,
-                matchToleranceBgCell: matchToleranceBg
+                xMin: xLeftOffsetParam,
+                xMax: bitmap.Width - xLeftOffsetParam,
+                yMin: verticalYTop,
+                yMax: verticalYBottom,
+                colorPercentage: filledmatchRatiobgParam,
+                colorThreshold: matchToleranceBg
                 );
 
             newoutterYTop += 2; //2 pixels for board color is 100 % filling
@@ -222,12 +222,12 @@ namespace ServicesWFS8.Services
                 Models.Models.Direction.Horizontal,
                 logMe,
                 bitmap,
-                xLeftOffset: xLeftOffsetParam,
-                xRightOffset: bitmap.Width - xLeftOffsetParam,
-                yTop: newoutterYTop,
-                yBottom: verticalYBottom,
-                matchRationTol: filledmatchRatiobgParam,
-                matchToleranceBgCell: matchToleranceBg
+                xMin: xLeftOffsetParam,
+                xMax: bitmap.Width - xLeftOffsetParam,
+                yMin: newoutterYTop,
+                yMax: verticalYBottom,
+                colorPercentage: filledmatchRatiobgParam,
+                colorThreshold: matchToleranceBg
             );
             decimal filledmatchRatioBorderParam = (decimal)0.75;
             int matchToleranceGrid = 10;
@@ -237,12 +237,12 @@ namespace ServicesWFS8.Services
                Models.Models.Direction.Horizontal,
                logMe,
                bitmap,
-               xLeftOffset: xLeftOffsetParam,
-               xRightOffset: bitmap.Width - xLeftOffsetParam,
-               yTop: newoutterYTop,
-               yBottom: verticalYBottom,
-               matchRationTol: filledmatchRatioBorderParam,
-               matchToleranceBgCell: matchToleranceGrid
+               xMin: xLeftOffsetParam,
+               xMax: bitmap.Width - xLeftOffsetParam,
+               yMin: newoutterYTop,
+               yMax: verticalYBottom,
+               colorPercentage: filledmatchRatioBorderParam,
+               colorThreshold: matchToleranceGrid
            );
 
             return newoutterYTop;
@@ -315,12 +315,12 @@ namespace ServicesWFS8.Services
                 Models.Models.Direction.Horizontal,
                 logMe,
                 bitmap,
-                xLeftOffset: xLeftOffsetlocal,
-                xRightOffset: bitmap.Width - xLeftOffsetlocal,
-                yTop: middleY,
-                yBottom: yStart,
-                matchRationTol: filledmatchRatiobgParam,
-                matchToleranceBgCell: matchToleranceBg
+                xMin: xLeftOffsetlocal,
+                xMax: bitmap.Width - xLeftOffsetlocal,
+                yMin: middleY,
+                yMax: yStart,
+                colorPercentage: filledmatchRatiobgParam,
+                colorThreshold: matchToleranceBg
                 );
             decimal filledmatchRatioBorderParam = (decimal).07;
             int matchToleranceGrid = 20;
@@ -330,12 +330,12 @@ namespace ServicesWFS8.Services
                Models.Models.Direction.Horizontal,
                logMe,
                bitmap,
-               xLeftOffset: xLeftOffsetlocal,
-               xRightOffset: bitmap.Width - xLeftOffsetlocal,
-               yTop: middleY,
-               yBottom: yStart,
-               matchRationTol: filledmatchRatioBorderParam,
-               matchToleranceBgCell: matchToleranceGrid
+               xMin: xLeftOffsetlocal,
+               xMax: bitmap.Width - xLeftOffsetlocal,
+               yMin: middleY,
+               yMax: yStart,
+               colorPercentage: filledmatchRatioBorderParam,
+               colorThreshold: matchToleranceGrid
                );
             return yStart;
         }
@@ -359,12 +359,12 @@ namespace ServicesWFS8.Services
                 Models.Models.Direction.Horizontal,
                 logMe,
                 bitmap,
-                xLeftOffset: leftOuterEdge,
-                xRightOffset: rightOuterEdge,
-                yTop: yTop,
-                yBottom: bitmap.Height,
-                matchRationTol: filledmatchRatiobgParam,
-                matchToleranceBgCell: matchToleranceBg
+                xMin: leftOuterEdge,
+                xMax: rightOuterEdge,
+                yMin: yTop,
+                yMax: bitmap.Height,
+                colorPercentage: filledmatchRatiobgParam,
+                colorThreshold: matchToleranceBg
             );
             return newBottomEdge - bottomOuterEdge > minBottomOuterBorderSize;
         }
@@ -521,7 +521,7 @@ namespace ServicesWFS8.Services
                         right: rackBorderNext,
                         bottom: rackBottomY
                     );
-                    rackCellDictionary.AddGridCell(point: point, rect: overStepRect);
+                    rackCellDictionary.AddGridCell(skPointKey: point, skRectI: overStepRect);
                     break;
                 }
                 else
@@ -532,7 +532,7 @@ namespace ServicesWFS8.Services
                         right: rackBorderNext,
                         bottom: rackBottomY
                     );
-                    rackCellDictionary.AddGridCell(point: point, rect: rect);
+                    rackCellDictionary.AddGridCell(skPointKey: point, skRectI: rect);
                     rackLeftX = rackBorderNext;
                 }
             }

@@ -12,7 +12,7 @@ namespace ServicesWFS8.Services
         public OcrResult GetMarketingOcrResult()
         {
             // 15 and 15 match the coordinates used below, which run from 0 to 14.
-            OcrResult testOcrResult = new OcrResult(WfDictionary.WFBNL2020, null, null, 15, 15);
+            OcrResult testOcrResult = new OcrResult(WfDictionary.Dutch, null, null, 15, 15);
 
             // Seven tiles, the same rack size the screenshot reader walks.
             testOcrResult.RackTiles.Add(new RackTile("T"));
@@ -132,12 +132,12 @@ namespace ServicesWFS8.Services
         }
 
         /// <summary>
-        /// Every tile is marked new and unconfirmed and carries the same dictionary as the result.
+        /// Every tile is an existing board tile, not blank, and carries the same dictionary as the result.
         /// The cell text is the letter itself.
         /// </summary>
         private void AddTileAndCell(OcrResult ocrResult, char letter, int x, int y)
         {
-            ocrResult.BoardTiles.Add(new Tile(letter: letter, new Position(x, y), isNew: true, isConfirmed: false, solverApp: SolverApp.Wordfeud, wfDictionary: WfDictionary.WFBNL2020));
+            ocrResult.BoardTiles.Add(new Tile(letter: letter, new Position(x, y), existingBoardTile: true, isBlank: false, solverApp: SolverApp.Wordfeud, wfDictionary: WfDictionary.Dutch));
             ocrResult.BoardCells.Add(new Cell(letter.ToString(), x, y));
         }
 

@@ -17,7 +17,7 @@ namespace ServicesWFS8.Services
         {
             // The two 15s match the coordinates used below, which all lie from 0 to 14 on both
             // axes.
-            var ocrResult = new OcrResult(WfDictionary.English, null, null, 15, 15);
+            var ocrResult = new OcrResult(WfDictionary.English_SOWPODS, null, null, 15, 15);
             // Seven rack tiles make a full rack. D appears twice, and both entries must stay
             // separate so the helper can use two D tiles.
             ocrResult.RackTiles.Add(new RackTile("V"));
@@ -33,50 +33,50 @@ namespace ServicesWFS8.Services
             // grid disagree. From here to (10,7), the tiles share second coordinate 7 and form one
             // straight eight-tile line. Each tile repeats the app and dictionary given to the
             // result, so a language change has to touch every tile as well.
-            ocrResult.BoardTiles.Add(new Tile('W', new Position(3,7), true, false, SolverApp.Wordfeud, WfDictionary.English));
+            ocrResult.BoardTiles.Add(new Tile('W', new Position(3,7), true, false, SolverApp.Wordfeud, WfDictionary.English_SOWPODS));
             ocrResult.BoardCells.Add(new Cell("W", 3, 7));
             
-            ocrResult.BoardTiles.Add(new Tile('O', new Position(4,7), true, false, SolverApp.Wordfeud, WfDictionary.English));
+            ocrResult.BoardTiles.Add(new Tile('O', new Position(4,7), true, false, SolverApp.Wordfeud, WfDictionary.English_SOWPODS));
             ocrResult.BoardCells.Add(new Cell("O", 4, 7));
             
-            ocrResult.BoardTiles.Add(new Tile('R', new Position(5,7), true, false, SolverApp.Wordfeud, WfDictionary.English));
+            ocrResult.BoardTiles.Add(new Tile('R', new Position(5,7), true, false, SolverApp.Wordfeud, WfDictionary.English_SOWPODS));
             ocrResult.BoardCells.Add(new Cell("R", 5, 7));
             
-            ocrResult.BoardTiles.Add(new Tile('D', new Position(6,7), true, false, SolverApp.Wordfeud, WfDictionary.English));
+            ocrResult.BoardTiles.Add(new Tile('D', new Position(6,7), true, false, SolverApp.Wordfeud, WfDictionary.English_SOWPODS));
             ocrResult.BoardCells.Add(new Cell("D", 6, 7));
             
             // (7,7) is the board centre and lies on the eight-tile line. The bonus list below has
             // no entry here.
-            ocrResult.BoardTiles.Add(new Tile('F', new Position(7,7), true, false, SolverApp.Wordfeud, WfDictionary.English));
+            ocrResult.BoardTiles.Add(new Tile('F', new Position(7,7), true, false, SolverApp.Wordfeud, WfDictionary.English_SOWPODS));
             ocrResult.BoardCells.Add(new Cell("F", 7, 7));
             
-            ocrResult.BoardTiles.Add(new Tile('E', new Position(8,7), true, false, SolverApp.Wordfeud, WfDictionary.English));
+            ocrResult.BoardTiles.Add(new Tile('E', new Position(8,7), true, false, SolverApp.Wordfeud, WfDictionary.English_SOWPODS));
             ocrResult.BoardCells.Add(new Cell("E", 8, 7));
             
-            ocrResult.BoardTiles.Add(new Tile('U', new Position(9,7), true, false, SolverApp.Wordfeud, WfDictionary.English));
+            ocrResult.BoardTiles.Add(new Tile('U', new Position(9,7), true, false, SolverApp.Wordfeud, WfDictionary.English_SOWPODS));
             ocrResult.BoardCells.Add(new Cell("U", 9, 7));
             
-            ocrResult.BoardTiles.Add(new Tile('D', new Position(10,7), true, false, SolverApp.Wordfeud, WfDictionary.English));
+            ocrResult.BoardTiles.Add(new Tile('D', new Position(10,7), true, false, SolverApp.Wordfeud, WfDictionary.English_SOWPODS));
             ocrResult.BoardCells.Add(new Cell("D", 10, 7));
             
             // Second straight line of tiles, with first coordinate 8, running from 3 to 8. It
             // crosses the first line at (8,7), where the E is already placed. That square is
             // skipped here rather than added a second time.
-            ocrResult.BoardTiles.Add(new Tile('S', new Position(8,3), true, false, SolverApp.Wordfeud, WfDictionary.English));
+            ocrResult.BoardTiles.Add(new Tile('S', new Position(8,3), true, false, SolverApp.Wordfeud, WfDictionary.English_SOWPODS));
             ocrResult.BoardCells.Add(new Cell("S", 8, 3));
             
-            ocrResult.BoardTiles.Add(new Tile('O', new Position(8,4), true, false, SolverApp.Wordfeud, WfDictionary.English));
+            ocrResult.BoardTiles.Add(new Tile('O', new Position(8,4), true, false, SolverApp.Wordfeud, WfDictionary.English_SOWPODS));
             ocrResult.BoardCells.Add(new Cell("O", 8, 4));
             
-            ocrResult.BoardTiles.Add(new Tile('L', new Position(8,5), true, false, SolverApp.Wordfeud, WfDictionary.English));
+            ocrResult.BoardTiles.Add(new Tile('L', new Position(8,5), true, false, SolverApp.Wordfeud, WfDictionary.English_SOWPODS));
             ocrResult.BoardCells.Add(new Cell("L", 8, 5));
             
-            ocrResult.BoardTiles.Add(new Tile('V', new Position(8,6), true, false, SolverApp.Wordfeud, WfDictionary.English));
+            ocrResult.BoardTiles.Add(new Tile('V', new Position(8,6), true, false, SolverApp.Wordfeud, WfDictionary.English_SOWPODS));
             ocrResult.BoardCells.Add(new Cell("V", 8, 6));
             
             // Continues the same line past the shared E at (8,7). This makes 13 tiles on the board
             // in total.
-            ocrResult.BoardTiles.Add(new Tile('R', new Position(8,8), true, false, SolverApp.Wordfeud, WfDictionary.English));
+            ocrResult.BoardTiles.Add(new Tile('R', new Position(8,8), true, false, SolverApp.Wordfeud, WfDictionary.English_SOWPODS));
             ocrResult.BoardCells.Add(new Cell("R", 8, 8));
             
             // The bonus layout is mirror-symmetric on both axes: a square at (x,y) has the same

@@ -107,12 +107,12 @@ namespace ServicesWFS8.Services
                     if (letterInCell == "")
                     {
                         lock (_lock)
-                            ocrResult.OcrErrors.Add(new OcrError(OcrErrorType.O_50, $"Board-Letter not recognized at {x},{y}"));
+                            ocrResult.OcrErrors.Add(new OcrError(OcrErrorType.BoardLetterNotRecognized, $"Board-Letter not recognized at {x},{y}"));
                     }
                     if (letterInCell == "*")
                     {
                         lock (_lock)
-                            ocrResult.OcrErrors.Add(new OcrError(OcrErrorType.O_60, $"Blank tile on board at {x},{y}"));
+                            ocrResult.OcrErrors.Add(new OcrError(OcrErrorType.BlankTileOnBoard, $"Blank tile on board at {x},{y}"));
                     }
 
                     string letter = letterInCell?.Trim();
@@ -130,10 +130,10 @@ namespace ServicesWFS8.Services
                     boardCell.Chars = null;
                     break;
 
-                case CellTypeEnm.TripleLetter:
-                case CellTypeEnm.DoubleLetter:
-                case CellTypeEnm.TripleWord:
-                case CellTypeEnm.DoubleWord:
+                case CellTypeEnm.TL:
+                case CellTypeEnm.DL:
+                case CellTypeEnm.TW:
+                case CellTypeEnm.DW:
                 case CellTypeEnm.CenterStartStar:
                 case CellTypeEnm.MarketingWordfeudCenterPosition:
                     // Bonus cells keep the enum name as their text, e.g. "TripleLetter".
@@ -143,7 +143,7 @@ namespace ServicesWFS8.Services
                     break;
 
                 default:
-                    ocrResult.OcrErrors.Add(new OcrError(OcrErrorType.O_30, $"CellType not recognized at {x},{y}"));
+                    ocrResult.OcrErrors.Add(new OcrError(OcrErrorType.CellTypeNotRecognized, $"CellType not recognized at {x},{y}"));
                     break;
             }
 
@@ -166,7 +166,7 @@ namespace ServicesWFS8.Services
             // and only O_70 is recorded.
             if (!ValidateRackCellDict(rackCellDict, boardGridCellDictionary))
             {
-                ocrResult.OcrErrors.Add(new OcrError(OcrErrorType.O_70, "Rack position not found"));
+                ocrResult.OcrErrors.Add(new OcrError(OcrErrorType.RackNotFound, "Rack position not found"));
                 return;
             }
 
@@ -243,7 +243,7 @@ namespace ServicesWFS8.Services
                         // string.
                         if (letterInCell == "")
                         {
-                            ocrResult.OcrErrors.Add(new OcrError(OcrErrorType.O_80, $"Rack-Letter not recognized at position {x}"));
+                            ocrResult.OcrErrors.Add(new OcrError(OcrErrorType.RackLetterNotRecognized, $"Rack-Letter not recognized at position {x}"));
                         }
 
                         rackTile = new RackTile(letterInCell);
@@ -257,7 +257,7 @@ namespace ServicesWFS8.Services
                     break;
 
                 default:
-                    ocrResult.OcrErrors.Add(new OcrError(OcrErrorType.O_30, $"CellType not recognized in Rack at {x},0"));
+                    ocrResult.OcrErrors.Add(new OcrError(OcrErrorType.CellTypeNotRecognized, $"CellType not recognized in Rack at {x},0"));
                     break;
             }
 

@@ -49,7 +49,7 @@ namespace ServicesWFS8.Services
             {
                 ocrResult.Valid = false;
                 ocrResult.Message = "Not a WF picture";
-                ocrResult.OcrErrors.Add(new OcrError(OcrErrorType.ValidationError, "Board not found"));
+                ocrResult.OcrErrors.Add(new OcrError(OcrErrorType.BoardNotFound, "Board not found"));
 
                 // nothing to worry about - it can also be a regular screenshot (e.g. top 100)
                 // return right away with empty picture and ocrResult.Valid = false; 

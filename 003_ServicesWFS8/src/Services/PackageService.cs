@@ -11,5 +11,13 @@ namespace ServicesWFS8.Services
         {
             return await Task.FromResult(new List<string>());
         }
+
+        /// <summary>
+        /// Always returns false; no app is launched.
+        /// </summary>
+        public async Task<bool> TryLaunchAppByPackageNameAsync(string packageName)
+        {
+            return await Task.FromResult(false);
+        }
     }
 }

@@ -1,5 +1,6 @@
 using Models.Interfaces;
 using Models.Models;
+using Models.StaticData;
 
 namespace ServicesWFS8.Services
 {
@@ -36,29 +37,29 @@ namespace ServicesWFS8.Services
 
             List<Tile> tilesBarackDown = new List<Tile>
             {
-                new Tile('H', new Position(5, 6), true, false, SolverApp.WordfeudPlus, WfDictionary.English),
-                new Tile('I', new Position(5, 7), false, false, SolverApp.WordfeudPlus, WfDictionary.English),
-                new Tile('G', new Position(5, 8), false, false, SolverApp.WordfeudPlus, WfDictionary.English),
-                new Tile('E', new Position(5, 9), false, false, SolverApp.WordfeudPlus, WfDictionary.English)
+                new Tile('H', new Position(5, 6), true, false, SolverApp.Wordfeud, WfDictionary.English_SOWPODS),
+                new Tile('I', new Position(5, 7), false, false, SolverApp.Wordfeud, WfDictionary.English_SOWPODS),
+                new Tile('G', new Position(5, 8), false, false, SolverApp.Wordfeud, WfDictionary.English_SOWPODS),
+                new Tile('E', new Position(5, 9), false, false, SolverApp.Wordfeud, WfDictionary.English_SOWPODS)
             };
             solutions.Add(new Solution(tilesBarackDown, 100, Direction.Vertical));
 
             List<Tile> tilesAagLong = new List<Tile>
             {
-                new Tile('A', new Position(8, 8), false, false, SolverApp.WordfeudPlus, WfDictionary.English),
-                new Tile('L', new Position(9, 8), true, false, SolverApp.WordfeudPlus, WfDictionary.English),
-                new Tile('G', new Position(10, 8), false, false, SolverApp.WordfeudPlus, WfDictionary.English),
-                new Tile('O', new Position(11, 8), false, false, SolverApp.WordfeudPlus, WfDictionary.English)
+                new Tile('A', new Position(8, 8), false, false, SolverApp.Wordfeud, WfDictionary.English_SOWPODS),
+                new Tile('L', new Position(9, 8), true, false, SolverApp.Wordfeud, WfDictionary.English_SOWPODS),
+                new Tile('G', new Position(10, 8), false, false, SolverApp.Wordfeud, WfDictionary.English_SOWPODS),
+                new Tile('O', new Position(11, 8), false, false, SolverApp.Wordfeud, WfDictionary.English_SOWPODS)
             }; ;
             solutions.Add(new Solution(tilesAagLong, 90, Direction.Horizontal));
 
 
             List<Tile> tilesGoode = new List<Tile>
             {
-                new Tile('G', new Position(7, 9), false, false, SolverApp.WordfeudPlus, WfDictionary.English),
-                new Tile('O', new Position(8, 9), false, false, SolverApp.WordfeudPlus, WfDictionary.English),
-                new Tile('D', new Position(9, 9), true, false, SolverApp.WordfeudPlus, WfDictionary.English),
-                new Tile('E', new Position(10, 9), false, false, SolverApp.WordfeudPlus, WfDictionary.English)
+                new Tile('G', new Position(7, 9), false, false, SolverApp.Wordfeud, WfDictionary.English_SOWPODS),
+                new Tile('O', new Position(8, 9), false, false, SolverApp.Wordfeud, WfDictionary.English_SOWPODS),
+                new Tile('D', new Position(9, 9), true, false, SolverApp.Wordfeud, WfDictionary.English_SOWPODS),
+                new Tile('E', new Position(10, 9), false, false, SolverApp.Wordfeud, WfDictionary.English_SOWPODS)
             };
             solutions.Add(new Solution(tilesGoode, 80, Direction.Horizontal));
 

@@ -15,6 +15,8 @@ public enum CellTypeEnm
     Blank,
     QL,
     QW,
+    CenterStartStar,
+    MarketingWordfeudCenterPosition,
 
 
 }

@@ -10,5 +10,8 @@ public enum OcrErrorType
     CellTypeNotRecognized,
     BoardLetterNotRecognized,
     RackLetterNotRecognized,
-    BlankTileOnBoard
+    BlankTileOnBoard,
+    TileStyleError,
+    OCRTileEroticFlag,
+    OCRTileProfanityFlag
 }

@@ -46,7 +46,7 @@ namespace MauiServices.Platforms.Android
             var filename = "Empty_Pixel4_Standard.png";
             // Only the WAF solver app gets the 1080x2280 image; every other app falls back to the
             // Pixel 4 placeholder.
-            if (_appConfig.SolverApp == SolverApp.WAF)
+            if (_appConfig.SolverApp == SolverApp.WordsWithFriends)
                 filename = "Android_1080x2280_EMPTY.jpg";
 
             // The file is read from the app package, so the name has to match a bundled asset
