@@ -44,10 +44,6 @@ namespace MauiServices.Services
                         purchase = await billing.PurchaseAsync(productId.ToString(), ItemType.InAppPurchase);
 
                         break;
-                    case ProductId.ProPlay:
-                        purchase = await billing.PurchaseAsync(productId.ToString(), ItemType.InAppPurchase);
-
-                        break;
                     case ProductId.prosub:
                         purchase = await billing.PurchaseAsync(productId.ToString(), ItemType.Subscription);
 
@@ -111,11 +107,6 @@ namespace MauiServices.Services
                         purchases = await billing.GetPurchasesAsync(ItemType.InAppPurchase);
 
                         break;
-                    case ProductId.ProPlay:
-                        // Check for a purchase
-                        purchases = await billing.GetPurchasesAsync(ItemType.InAppPurchase);
-
-                        break;
                     case ProductId.prosub:
                         // Check for subscriptions that may have been purchased
                         purchases = await billing.GetPurchasesAsync(ItemType.Subscription);
@@ -168,7 +159,6 @@ namespace MauiServices.Services
                 switch (productId)
                 {
                     case ProductId.pro:
-                    case ProductId.ProPlay:
                         itemType = ItemType.InAppPurchase;
                         break;
                     case ProductId.prosub:

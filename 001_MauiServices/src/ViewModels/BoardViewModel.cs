@@ -12,6 +12,7 @@ using Models.Interfaces;
 using Models.Models;
 using System.Diagnostics;
 using static Microsoft.Maui.ApplicationModel.Permissions;
+using Cell = Models.Models.Cell;
 
 namespace MauiServices.ViewModels
 {

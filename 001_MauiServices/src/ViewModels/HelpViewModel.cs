@@ -82,8 +82,8 @@ public class HelpViewModel(
             await _mailSenderService.SendEmailAsync(
                 subject,
                 body,
-                recipients: new List<string>() { "support@wordhelper.example" },
-                attachmentFilePath: screenShotFilePath);
+                to: new List<string>() { "support@wordhelper.example" },
+                attachmentPath: screenShotFilePath);
         }
         catch (Exception)
         {

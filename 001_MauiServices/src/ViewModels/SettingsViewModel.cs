@@ -61,7 +61,7 @@ public partial class SettingsViewModel : BaseViewModel
         GetSettingCommand = new Command(async () => await GetSettingsAsync());
 
         Version = appConfig.Version.ToString();
-        // Keys are enum names, the same form stored under SelectedLanguage, so the lookup during
+        // Keys are enum names, the same form stored under Dictionary, so the lookup during
         // load matches them by string.
         SupportedDictionaries = appConfig.SupportedDictionaryKeys
                                 .Select(e => new KeyValuePair<string, string>(e.ToString(), GetLocalizedDictionaryName(e)))
@@ -96,15 +96,10 @@ public partial class SettingsViewModel : BaseViewModel
             new(15, $"{15} x {15}")
         ];
 
-        // 15 x 15 is offered for every app and is also the fallback size during load. For example,
-        // letterValue also offers 9 x 9.
+        // 15 x 15 is offered for every app and is also the fallback size during load; Words With
+        // Friends also offers 11 x 11.
         RowsAndColumnsOptions = solverApp switch
         {
-            SolverApp.letterValue => [
-                new(9,  $"{9} x {9}"),
-                new(15, $"{15} x {15}")
-            ],
-            SolverApp.dabble => x15Selection,
             SolverApp.WordsWithFriends => [
                 new(11,  $"{11} x {11}"),
                 new(15, $"{15} x {15}")

@@ -44,7 +44,7 @@ namespace MauiServices.Platforms.Android
         public async Task<Stream?> GetPlaceholderImageForWindows()
         {
             var filename = "Empty_Pixel4_Standard.png";
-            // Only the WAF solver app gets the 1080x2280 image; every other app falls back to the
+            // Only the Words With Friends solver app gets the 1080x2280 image; every other app falls back to the
             // Pixel 4 placeholder.
             if (_appConfig.SolverApp == SolverApp.WordsWithFriends)
                 filename = "Android_1080x2280_EMPTY.jpg";
