@@ -47,7 +47,7 @@ namespace MauiWFS8
 
             builder.Services.AddSingleton<IPermissionsService, AndroidPermissionsService>();
 
-            builder.Services.AddSingleton<IPackageService, PackageService>();
+            builder.Services.AddSingleton<IPackageService, MauiServices.Platforms.Android.PackageService>();
 
             builder.Services.AddSingleton<ICameraRollService, CameraRollService>();
 

@@ -11,6 +11,7 @@ using Microsoft.Maui.ApplicationModel;
 using ServicesWFS8.StaticData;
 using MauiWFS8.Resources.Localization;
 using MauiServices.Popups;
+using Cell = Models.Models.Cell;
 
 
 namespace MauiWFS8.Views

@@ -136,7 +136,7 @@ namespace ServicesWFS8.Services
                 case CellTypeEnm.DW:
                 case CellTypeEnm.CenterStartStar:
                 case CellTypeEnm.MarketingWordfeudCenterPosition:
-                    // Bonus cells keep the enum name as their text, e.g. "TripleLetter".
+                    // Bonus cells keep the enum name as their text, e.g. "TL".
                     boardCell.Chars = cellType.ToString();
                     lock (_lock)
                         ocrResult.BonusCells.Add(new BonusCell(cellType, x, y));

@@ -4,7 +4,7 @@ namespace ServicesWFS8.StaticData;
 
 public static class AppNiceName
 {
-    public static string NiceName(SolverApp solverApp)
+    public static string NiceName(this SolverApp solverApp)
     {
         // Any enum value without its own arm gets "Unknown Solver App" rather than an exception.
         return solverApp switch
