@@ -32,9 +32,13 @@ namespace Android.StandIn
         /// <summary>The photo the picker returns next; null is a cancelled pick.</summary>
         public static string? NextPickedPhoto { get; set; }
 
-        /// <summary>Makes the folder this device's storage and installs MAUI Essentials' device side.</summary>
-        public static void Install(string folder)
+        /// <summary>
+        /// Makes the folder this device's storage, sets the phone's language (the process culture,
+        /// as Android sets it) and installs MAUI Essentials' device side.
+        /// </summary>
+        public static void Install(string folder, string language = "en-US")
         {
+            System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.CurrentCulture = new(language);
             Folder = Path.GetFullPath(folder);
             Directory.CreateDirectory(ScreenshotsFolder);
             Directory.CreateDirectory(Path.Combine(Folder, "cache"));
@@ -50,6 +54,7 @@ namespace Android.StandIn
             SetInternal(typeof(MediaPicker), "SetDefault", new PhotoPicker());
             SetInternal(typeof(Email), "SetDefault", new MailComposer());
             SetInternal(typeof(Launcher), "SetDefault", new PhoneLauncher());
+            Microsoft.Maui.Controls.DependencyService.Register<Microsoft.Maui.Controls.Internals.IFontNamedSizeService, NamedFontSizes>();
         }
 
         static void SetInternal(Type type, string method, params object[] args) =>
@@ -143,6 +148,21 @@ namespace Android.StandIn
             {
                 lock (gate) return Load().TryGetValue(key, out var value) ? value.Deserialize<T>()! : defaultValue;
             }
+        }
+
+        /// <summary>Android's sizes, in sp, for the named font sizes.</summary>
+        sealed class NamedFontSizes : Microsoft.Maui.Controls.Internals.IFontNamedSizeService
+        {
+            public double GetNamedSize(Microsoft.Maui.Controls.NamedSize size, Type targetElementType, bool useOldSizes) => size switch
+            {
+                Microsoft.Maui.Controls.NamedSize.Micro => 10,
+                Microsoft.Maui.Controls.NamedSize.Small => 14,
+                Microsoft.Maui.Controls.NamedSize.Medium => 17,
+                Microsoft.Maui.Controls.NamedSize.Large => 22,
+                Microsoft.Maui.Controls.NamedSize.Title => 24,
+                Microsoft.Maui.Controls.NamedSize.Header => 14,
+                _ => 14,
+            };
         }
 
         sealed class PhoneInfo : IDeviceInfo

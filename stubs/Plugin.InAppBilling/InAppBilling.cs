@@ -55,6 +55,12 @@ namespace Plugin.InAppBilling
             lock (owned) owned.Add((productId, itemType));
         }
 
+        /// <summary>For tests only: the store forgets the products recorded as owned.</summary>
+        public void ForgetOwnedProducts()
+        {
+            lock (owned) owned.Clear();
+        }
+
         public Task<bool> ConnectAsync() => Task.FromResult(true);
         public Task DisconnectAsync() => Task.CompletedTask;
 
