@@ -39,6 +39,8 @@ public sealed class Host
             var windowContext = new MauiContext(new WindowServices(services, AlertSubscription.Create(host)));
             host.Window = (Window)((IApplication)host.App).CreateWindow(new ActivationState(windowContext));
             host.Window.Handler = new HostHandler(windowContext);
+            // As the window's platform handler does once connected: its alert manager subscribes.
+            Invoke(typeof(Window).GetProperty("AlertManager", BindingFlags.Instance | BindingFlags.NonPublic)!.GetValue(host.Window)!, "Subscribe");
             ((IWindow)host.Window).Created();
             ((IWindow)host.Window).Activated();
             host.ShowCurrentPage();
@@ -55,6 +57,9 @@ public sealed class Host
         if (content == null) return;
         var page = ((IShellContentController)content).GetOrCreateContent();
         if (page == shownPage) return;
+        // The platform enables the shell and the page it shows; alerts wait until then.
+        foreach (var shown in new VisualElement[] { Shell, page })
+            typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)!.SetValue(shown, true);
         if (shownPage != null) Invoke(shownPage, "SendDisappearing");
         shownPage = page;
         Invoke(page, "SendAppearing");
