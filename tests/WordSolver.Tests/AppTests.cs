@@ -63,7 +63,6 @@ public class AppTests : IDisposable
         Assert.Same(board.Solutions[0], board.SelectedSolution);
         Assert.Contains($"> 0. {board.Solutions[0].Word} {board.Solutions[0].Points} points", screen.Replace("  ", " "));
         var drawn = board.SelectedSolution.Tiles.Where(t => !t.ExistingBoardTile).ToList();
-        var rows = BoardRows(screen);
         Assert.All(drawn, t => Assert.Contains($"*{t.Letter}", screen.Split('\n')[1 + t.Position.Y]));
         Assert.Equal(10, Service<ISettingsService>().Get(SettingsKeys.Keys, -1).Result);
         Assert.Equal(1, Service<ISettingsService>().GetTotalSolvedBoards().Result);
