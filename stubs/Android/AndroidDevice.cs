@@ -3,6 +3,7 @@
 // (which MAUI's net10.0 build leaves unimplemented). Not a device and not MAUI's platform layer.
 using System.Collections.Concurrent;
 using System.Reflection;
+using System.Reflection.Emit;
 using System.Text.Json;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.ApplicationModel.Communication;
@@ -199,8 +200,34 @@ namespace Android.StandIn
             {
                 var picked = NextPickedPhoto;
                 NextPickedPhoto = null;
-                return Task.FromResult(picked == null ? null : new FileResult(picked));
+                return Task.FromResult(picked == null ? null : (FileResult)Activator.CreateInstance(PickedFileType.Value, picked)!);
             }
+
+            // Android hands back a FileResult whose platform part reads the picked content. MAUI's
+            // net10.0 build leaves that part (the internal virtual FileBase.PlatformOpenReadAsync)
+            // throwing, so the device's own subclass overrides it, made at run time with access to
+            // MAUI's internals: it opens the file at FullPath.
+            static readonly Lazy<Type> PickedFileType = new(() =>
+            {
+                var assembly = AssemblyBuilder.DefineDynamicAssembly(new AssemblyName("Android.StandIn.PickedFiles"), AssemblyBuilderAccess.Run);
+                assembly.SetCustomAttribute(new CustomAttributeBuilder(typeof(System.Runtime.CompilerServices.IgnoresAccessChecksToAttribute).GetConstructors()[0], new object[] { typeof(FileBase).Assembly.GetName().Name! }));
+                var type = assembly.DefineDynamicModule("PickedFiles").DefineType("PickedFile", TypeAttributes.Sealed, typeof(FileResult));
+                var constructor = type.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, new[] { typeof(string) }).GetILGenerator();
+                constructor.Emit(OpCodes.Ldarg_0);
+                constructor.Emit(OpCodes.Ldarg_1);
+                constructor.Emit(OpCodes.Call, typeof(FileResult).GetConstructor(new[] { typeof(string) })!);
+                constructor.Emit(OpCodes.Ret);
+                var platformOpenRead = typeof(FileBase).GetMethod("PlatformOpenReadAsync", BindingFlags.Instance | BindingFlags.NonPublic)!;
+                var openRead = type.DefineMethod(platformOpenRead.Name, MethodAttributes.Assembly | MethodAttributes.Virtual | MethodAttributes.HideBySig, typeof(Task<Stream>), Type.EmptyTypes);
+                var code = openRead.GetILGenerator();
+                code.Emit(OpCodes.Ldarg_0);
+                code.Emit(OpCodes.Call, typeof(FileBase).GetProperty(nameof(FileBase.FullPath))!.GetMethod!);
+                code.Emit(OpCodes.Call, typeof(File).GetMethod(nameof(File.OpenRead), new[] { typeof(string) })!);
+                code.Emit(OpCodes.Call, typeof(Task).GetMethod(nameof(Task.FromResult))!.MakeGenericMethod(typeof(Stream)));
+                code.Emit(OpCodes.Ret);
+                type.DefineMethodOverride(openRead, platformOpenRead);
+                return type.CreateType();
+            });
             public Task<List<FileResult>> PickPhotosAsync(MediaPickerOptions? options = null) => throw new NotSupportedException();
             public Task<FileResult?> CapturePhotoAsync(MediaPickerOptions? options = null) => throw new NotSupportedException();
             public Task<FileResult?> PickVideoAsync(MediaPickerOptions? options = null) => throw new NotSupportedException();
@@ -228,5 +255,15 @@ namespace Android.StandIn
             public Task<bool> OpenAsync(OpenFileRequest request) => Task.FromResult(false);
             public Task<bool> TryOpenAsync(Uri uri) => OpenAsync(uri);
         }
+    }
+}
+
+namespace System.Runtime.CompilerServices
+{
+    /// <summary>Read by the runtime: the assembly that carries it may use the named assembly's internals.</summary>
+    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
+    sealed class IgnoresAccessChecksToAttribute(string assemblyName) : Attribute
+    {
+        public string AssemblyName => assemblyName;
     }
 }

@@ -20,6 +20,20 @@ public class AppActionTests : IDisposable
     static string Rack(Host host) => string.Concat(Board(host).RackTiles.Select(t => t.Letter));
 
     [Fact]
+    public void Import_SolvesThePickedPhoto_ACancelledPickChangesNothing()
+    {
+        var host = StartApp(deviceFolder);
+        var screen = host.Screen();
+        host.Do("tap Import");
+        Assert.Equal(screen, host.Screen());
+
+        host.Do("pick " + Path.Combine("TestData", "screenshot_english.png"));
+        host.Do("tap Import");
+        Assert.Equal("QSUEAGM", Rack(host));
+        Assert.Equal(ServicesWFS8Tests.EnglishBoard, BoardRows(host.Screen()));
+    }
+
+    [Fact]
     public void OpenGame_LaunchesThePackage_ElseTheDeepLink_ElseSaysNotInstalled()
     {
         var host = StartApp(deviceFolder);
