@@ -129,7 +129,7 @@ public class AppActionTests : IDisposable
         host.Do("tab settings");
         Assert.Contains("picker: [English (SOWPODS)], Spanish, Swedish, Finnish, English (US, TWL), Danish, Norwegian (Bokmål), Dutch", host.Screen());
         Assert.Contains("v. " + Service<IAppConfig>().Version, host.Screen());
-        Assert.DoesNotContain("Add10KeysBtn", host.Screen());
+        Assert.DoesNotContain("[Add 10 Keys]", host.Screen());
 
         host.Do("select 5");
         host.Do("tap Restore purchase");
@@ -137,6 +137,54 @@ public class AppActionTests : IDisposable
 
         host.Do("tab home");
         Assert.Contains("image: flag_round_denmark_3d_48.png", host.Screen());
+    }
+
+    [Fact]
+    public void UseBlanksOff_LeavesTheBlankRackTileOutOfSolving()
+    {
+        var blankRack = Path.Combine(deviceFolder, "blank_rack.png");
+        Directory.CreateDirectory(deviceFolder);
+        using (var bitmap = SkiaSharp.SKBitmap.Decode(Path.Combine("TestData", "screenshot_english.png")))
+        {
+            // The Q rack tile painted over with its own background: a blank tile.
+            for (int y = 1722; y < 1859; y++)
+                for (int x = 14; x < 147; x++) bitmap.SetPixel(x, y, bitmap.GetPixel(12, y));
+            File.WriteAllBytes(blankRack, bitmap.Encode(SkiaSharp.SKEncodedImageFormat.Png, 100).ToArray());
+        }
+        var host = StartApp(deviceFolder);
+        host.Do("pick " + blankRack);
+        host.Do("tap Import");
+        Assert.Equal("*SUEAGM", Rack(host));
+        Assert.Contains(Board(host).Solutions, s => s.Tiles.Any(t => t.IsBlank));
+
+        host.Do("tab settings");
+        ((MauiServices.ViewModels.SettingsViewModel)host.CurrentPage.BindingContext).UseBlanks = false;
+        host.Do("tab home");
+        host.Do("pick " + blankRack);
+        host.Do("tap Import");
+        Assert.NotEmpty(Board(host).Solutions);
+        Assert.DoesNotContain(Board(host).Solutions, s => s.Tiles.Any(t => t.IsBlank));
+    }
+
+    [Fact]
+    public void TestVersion_ShowsTheTestButtons_AndRaisesCameraRollFailures()
+    {
+        var host = StartApp(deviceFolder);
+        ((AppConfig)Service<IAppConfig>()).TestVersion = true;
+        var settings = Service<ISettingsService>();
+        var keys = settings.Get(SettingsKeys.Keys, -1).Result;
+
+        host.Do("tab settings");
+        host.Do("tap Add 10 Keys");
+        Assert.Equal("Only in Test: Adds 10 Keys [OK]", host.LastAlert);
+        Assert.Equal(keys + 10, settings.Get(SettingsKeys.Keys, -1).Result);
+        host.Do("tap Remove all Keys");
+        Assert.Equal(-1, settings.Get(SettingsKeys.Keys, -1).Result);
+
+        AndroidDevice.GrantedPermissions.Clear();
+        AndroidDevice.UserGrantsPermission = _ => false;
+        var failure = Assert.Throws<InvalidOperationException>(() => Service<ICameraRollService>().GetLastScreenShotFromCameraRoll().GetAwaiter().GetResult());
+        Assert.Equal("Permission not granted. Current status: Denied", failure.Message);
     }
 
     [Fact]
