@@ -71,7 +71,7 @@ public sealed class Host
 
     public Page CurrentPage => shownPage!;
 
-    /// <summary>One user action: screen, tap, select, tab, resume, shot, pick.</summary>
+    /// <summary>One user action: screen, tap, toggle, select, tab, resume, shot, pick, install.</summary>
     public string Do(string line)
     {
         var space = line.IndexOf(' ');
@@ -83,6 +83,9 @@ public sealed class Host
                 return Screen();
             case "tap":
                 AndroidDevice.Run(() => { Tap(argument); return Task.CompletedTask; });
+                break;
+            case "toggle":
+                AndroidDevice.Run(() => { Toggle(int.Parse(argument)); return Task.CompletedTask; });
                 break;
             case "select":
                 AndroidDevice.Run(() => { Select(int.Parse(argument)); return Task.CompletedTask; });
@@ -99,6 +102,10 @@ public sealed class Host
             case "pick":
                 AndroidDevice.NextPickedPhoto = Path.GetFullPath(argument);
                 return $"the picker returns {argument} next";
+            case "install":
+                var names = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                AndroidDevice.InstalledPackages[names[0]] = names[1..];
+                return $"{names[0]} installed";
             default:
                 return $"unknown action: {command}";
         }
@@ -162,6 +169,14 @@ public sealed class Host
 
     static object? Named(Element root, string name) => root is Page page ? page.FindByName(name) : null;
 
+    /// <summary>Flips the n-th visible switch of the page, as a finger does; its binding saves it.</summary>
+    void Toggle(int index)
+    {
+        var toggle = Visible(CurrentPage).OfType<Switch>().ElementAtOrDefault(index)
+            ?? throw new InvalidOperationException($"no switch {index} on this page");
+        toggle.IsToggled = !toggle.IsToggled;
+    }
+
     void Select(int index)
     {
         var element = Visible(CurrentPage).FirstOrDefault(e => e is CollectionView or Picker)
@@ -224,6 +239,9 @@ public sealed class Host
             Describe(popup, screen, "  ");
         }
         if (LastAlert != null) screen.AppendLine($"== last alert: {LastAlert}");
+        if (AndroidDevice.Started.Count > 0) screen.AppendLine($"== last started: {AndroidDevice.Started[^1]}");
+        if (AndroidDevice.LastMail is { } mail)
+            screen.AppendLine($"== last mail: to {string.Join(", ", mail.To ?? [])}; {mail.Subject}; attachments {string.Join(", ", mail.Attachments?.Select(a => a.FileName) ?? [])}");
         return screen.ToString().TrimEnd();
     }
 

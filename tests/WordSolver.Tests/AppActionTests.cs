@@ -41,13 +41,13 @@ public class AppActionTests : IDisposable
         host.Do("tap ToGameBtn");
         Assert.Equal($"{Service<IAppResources>().Info}: {Service<IAppResources>().WFNotInstalled} [OK]", host.LastAlert);
 
-        AndroidDevice.InstalledPackages["com.example.linkhandler"] = ["wordfeud"];
+        host.Do("install com.example.linkhandler wordfeud");
         host.Do("tap ToGameBtn");
-        Assert.StartsWith("wordfeud://", AndroidDevice.Started.Last());
+        Assert.Contains("== last started: wordfeud://", host.Screen());
 
-        AndroidDevice.InstalledPackages["com.hbwares.wordfeud.free"] = [];
+        host.Do("install com.hbwares.wordfeud.free");
         host.Do("tap ToGameBtn");
-        Assert.Equal("com.hbwares.wordfeud.free", AndroidDevice.Started.Last());
+        Assert.Contains("== last started: com.hbwares.wordfeud.free", host.Screen().Split('\n'));
     }
 
     [Fact]
@@ -158,7 +158,7 @@ public class AppActionTests : IDisposable
         Assert.Contains(Board(host).Solutions, s => s.Tiles.Any(t => t.IsBlank));
 
         host.Do("tab settings");
-        ((MauiServices.ViewModels.SettingsViewModel)host.CurrentPage.BindingContext).UseBlanks = false;
+        host.Do("toggle 0");
         host.Do("tab home");
         host.Do("pick " + blankRack);
         host.Do("tap Import");
