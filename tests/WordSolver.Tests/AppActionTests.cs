@@ -20,7 +20,7 @@ public class AppActionTests : IDisposable
     static string Rack(Host host) => string.Concat(Board(host).RackTiles.Select(t => t.Letter));
 
     [Fact]
-    public void Import_SolvesThePickedPhoto_ACancelledPickChangesNothing()
+    public void Import_SolvesThePickedPhoto_ACancelledPickChangesNothing_AnUnreadableOneIsReported()
     {
         var host = StartApp(deviceFolder);
         var screen = host.Screen();
@@ -30,6 +30,13 @@ public class AppActionTests : IDisposable
         host.Do("pick " + Path.Combine("TestData", "screenshot_english.png"));
         host.Do("tap Import");
         Assert.Equal("QSUEAGM", Rack(host));
+        Assert.Equal(ServicesWFS8Tests.EnglishBoard, BoardRows(host.Screen()));
+
+        var unreadable = Path.Combine(deviceFolder, "cut_short.png");
+        File.WriteAllBytes(unreadable, File.ReadAllBytes(Path.Combine("TestData", "screenshot_english.png"))[..60]);
+        host.Do("pick " + unreadable);
+        host.Do("tap Import");
+        Assert.Equal($"{Service<IAppResources>().Oops}: Failed to decode the bitmap from the stream. [OK]", host.LastAlert);
         Assert.Equal(ServicesWFS8Tests.EnglishBoard, BoardRows(host.Screen()));
     }
 

@@ -160,6 +160,7 @@ public class AppTests : IDisposable
         using (var newest = cameraRoll.GetLastScreenShotFromCameraRoll().Result)
         {
             Assert.EndsWith(".png", newest.Path);
+            Assert.Equal(File.GetLastWriteTimeUtc(newest.Path), newest.Date, TimeSpan.FromSeconds(1));
             Assert.Equal(new FileInfo(Path.Combine("TestData", "screenshot_dutch_1.png")).Length, newest.ImageStream!.Length);
         }
 

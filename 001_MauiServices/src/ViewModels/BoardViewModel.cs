@@ -493,12 +493,6 @@ namespace MauiServices.ViewModels
 
         public async Task<bool> PickPhotoAsync()
         {
-            // Photo picking is offered only on devices that report capture support.
-            if (!MediaPicker.Default.IsCaptureSupported)
-            {
-                return false;
-            }
-
             var photoFileResult = await MediaPicker.Default.PickPhotoAsync();
 
             // cancelled
@@ -586,14 +580,16 @@ namespace MauiServices.ViewModels
                 Models.Models.Trie trie = await trieTask.ConfigureAwait(false);
 
                 // The key is used and the solved-board counter is bumped only after solving
-                // returns without throwing. Any failure above skips both, because the catch below
-                // swallows it.
+                // returns without throwing. Any failure above skips both; the catch below shows it
+                // and passes it on to the caller.
                 await Task.Run(() => SolveSolutionsAsync(_ocrResult, trie, dict)).ConfigureAwait(false);
                 await UseOneKey();
                 await IncrementTotalSolvedBoards();
             }
-            catch(Exception)
+            catch(Exception ex)
             {
+                await ShowAlert(appResources.Oops, ex.Message, "OK");
+                throw;
             }
             finally
             {
@@ -769,8 +765,9 @@ $"Hi Support Team,\n\nThis is my device information:\n\n{deviceInfoTxt}\n\nThere
                 await mailSenderService.SendEmailAsync
                     ($"OCR-issue {firstError} in {appConfig.SolverAppNiceName}", body, new List<string>() { "support@wordsolver.example" }, attachmentPath);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await ShowAlert(appResources.Oops, ex.Message, "OK");
             }
         }
 
@@ -1010,7 +1007,7 @@ $"Hi Support Team,\n\nThis is my device information:\n\n{deviceInfoTxt}\n\nThere
                         "wordswithfriends3://"
                     }; // Deep link til Words With Friends
                 default:
-                    return new[] { "wordfeud://" };
+                    return new string[0];
             }
         }
 
@@ -1057,10 +1054,10 @@ $"Hi Support Team,\n\nThis is my device information:\n\n{deviceInfoTxt}\n\nThere
         }
 
 
-        // Method to display alerts
+        // Method to display alerts, on the main thread whichever thread asks
         private async Task ShowAlert(string title, string message, string cancel)
         {
-            await Shell.Current.DisplayAlert(title, message, cancel);
+            await MainThread.InvokeOnMainThreadAsync(() => Shell.Current.DisplayAlert(title, message, cancel));
         }
     }
 }

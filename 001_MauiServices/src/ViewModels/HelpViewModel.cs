@@ -55,8 +55,7 @@ public class HelpViewModel(
 
     /// <summary>
     /// Builds a support email with device details and the latest camera-roll screenshot attached.
-    /// Any failure, including having no screenshot, ends the attempt silently, so the caller never
-    /// learns whether mail was sent.
+    /// Any failure ends the attempt and is passed on to the caller.
     /// </summary>
     public async Task SendSupportEmailAsync()
     {
@@ -87,6 +86,7 @@ public class HelpViewModel(
         }
         catch (Exception)
         {
+            throw;
         }
     }
 }

@@ -164,10 +164,10 @@ namespace MauiServices.Platforms.Android
                                 do
                                 {
                                     int dateAddedColumnIndex = cursor.GetColumnIndexOrThrow(MediaStore.Images.Media.InterfaceConsts.DateAdded);
-                                    // The value is read as Unix milliseconds. For example,
-                                    // 1700000000000 becomes a date in November 2023, and the
+                                    // The value is read as Unix seconds, as MediaStore stores it. For
+                                    // example, 1700000000 becomes a date in November 2023, and the
                                     // strict '>' keeps the first row on equal dates.
-                                    DateTime date = DateTimeOffset.FromUnixTimeMilliseconds(cursor.GetLong(dateAddedColumnIndex)).DateTime;
+                                    DateTime date = DateTimeOffset.FromUnixTimeSeconds(cursor.GetLong(dateAddedColumnIndex)).DateTime;
 
                                     if (date > returnValue.Date)
                                     {
@@ -257,7 +257,7 @@ namespace MauiServices.Platforms.Android
                             do
                             {
                                 int dateAddedColumnIndex = cursor.GetColumnIndexOrThrow(MediaStore.Images.Media.InterfaceConsts.DateAdded);
-                                DateTime newDate = DateTimeOffset.FromUnixTimeMilliseconds(cursor.GetLong(dateAddedColumnIndex)).DateTime;
+                                DateTime newDate = DateTimeOffset.FromUnixTimeSeconds(cursor.GetLong(dateAddedColumnIndex)).DateTime;
 
                                 if (newDate > date)
                                 {

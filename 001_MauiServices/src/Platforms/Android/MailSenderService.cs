@@ -20,8 +20,7 @@ using MauiServices.Services;
 namespace MauiServices.Platforms.Android
 {
     /// <summary>
-    /// Opens the platform mail composer; failures are swallowed, so callers get no signal of
-    /// success.
+    /// Opens the platform mail composer; failures are passed on to the caller.
     /// </summary>
     public class MailSenderService : IMailSenderService
     {
@@ -53,8 +52,9 @@ namespace MauiServices.Platforms.Android
                     await Email.Default.ComposeAsync(message);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
+                throw;
             }
         }
 
