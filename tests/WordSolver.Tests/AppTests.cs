@@ -56,6 +56,8 @@ public class AppTests : IDisposable
 
         Assert.IsType<MainPage>(host.CurrentPage);
         Assert.Equal(ServicesWFS8Tests.EnglishBoard.Length, BoardRows(screen).Length);
+        var grid = (Grid)host.CurrentPage.FindByName("wordFeudBoard");
+        Assert.Equal((15, 15), (grid.RowDefinitions.Count, grid.ColumnDefinitions.Count));
         Assert.Contains(board.Cells, c => c.X == 0 && c.Y == 0 && c.Chars == "TL");
         Assert.Equal("QSUEAGM", string.Concat(board.RackTiles.Select(t => t.Letter)));
         Assert.InRange(board.Solutions.Count, 10, 50);

@@ -21,7 +21,7 @@ public partial class HelpContentPage : ContentPage
 
     /// <summary>
     /// async void so it can be a Clicked handler; any exception escaping it would crash the app, so
-    /// the catch keeps sending failures silent.
+    /// the catch shows sending failures in an alert.
     /// </summary>
     private async void OnSendSupportEmailClicked(object sender, EventArgs e)
     {
@@ -29,8 +29,9 @@ public partial class HelpContentPage : ContentPage
         {
             await _helpViewModel.SendSupportEmailAsync();
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            await DisplayAlert(MauiWFS8.Resources.Localization.AppResources.Oops, ex.Message, "OK");
         }
     }
 }

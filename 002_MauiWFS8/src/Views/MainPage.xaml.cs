@@ -33,14 +33,26 @@ namespace MauiWFS8.Views
 
             // Not awaited, so the constructor returns immediately and initialisation continues in
             // the background. IsBusy hides the board, rack and buttons until
-            // UpdateUIBoardAndSolutionOnMainThreadAsync clears it.
+            // UpdateUIBoardAndSolutionOnMainThreadAsync clears it, or a failure clears it and is
+            // shown in an alert.
             InitializePageAsync();
             RegisterMessages();
         }
 
         async Task InitializePageAsync()
         {
-            await InitializeBoardGridFlagAndFirstPicOnCameraRollAsync();
+            try
+            {
+                await InitializeBoardGridFlagAndFirstPicOnCameraRollAsync();
+            }
+            catch (Exception ex)
+            {
+                await MainThread.InvokeOnMainThreadAsync(async () =>
+                {
+                    _viewModel.IsBusy = false;
+                    await DisplayAlert(AppResources.Oops, ex.Message, "OK");
+                });
+            }
         }
 
         async Task InitializeBoardGridFlagAndFirstPicOnCameraRollAsync()
@@ -311,15 +323,15 @@ namespace MauiWFS8.Views
             wordFeudBoard.RowDefinitions.Clear();
             wordFeudBoard.ColumnDefinitions.Clear();
 
-            // The loop uses <=, so a 15x15 board gets 16 star rows. The same applies to columns
-            // below. Cells are only placed at indices 0..14, and the range check in
+            // One star row per board row, so a 15x15 board gets 15 star rows. The same applies to
+            // columns below. Cells are placed at indices 0..14, and the range check in
             // InitBoardGridAsync compares against these counts.
-            for (int i = 0; i <= rows; i++) 
+            for (int i = 0; i < rows; i++) 
             {
                 wordFeudBoard.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
             }
 
-            for (int i = 0; i <= columns; i++) 
+            for (int i = 0; i < columns; i++) 
             {
                 wordFeudBoard.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
             }
@@ -330,7 +342,7 @@ namespace MauiWFS8.Views
             Stopwatch stopwatchInitBoard = new Stopwatch();
             stopwatchInitBoard.Start();
 
-            await Task.Run(async () => { await AddRowsAndColumnsToBoard(rows, columns); }).ConfigureAwait(false); // LongRunningTask
+            await MainThread.InvokeOnMainThreadAsync(async () => { await AddRowsAndColumnsToBoard(rows, columns); }).ConfigureAwait(false); // The grid is changed on the UI thread
 
             // Create
             var borderLabelViews = new List<View>();
