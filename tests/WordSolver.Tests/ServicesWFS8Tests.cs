@@ -121,6 +121,16 @@ public class ServicesWFS8Tests
     }
 
     [Fact]
+    public async Task ABlank_IsTriedAsEachLetter_AsTheFirstNewTile_AndBeforeTheRackTilesAfterIt()
+    {
+        var blankFirst = await SolveAsync(["at"], "*T", []);
+        Assert.Contains(blankFirst, s => s.Word == "AT" && s.Tiles.Single(t => t.IsBlank).Letter == 'A');
+
+        var tileAfterTheBlank = await SolveAsync(["tax"], "T*A", []);
+        Assert.Contains(tileAfterTheBlank, s => s.Word == "TAX" && s.Tiles.Single(t => t.IsBlank).Letter == 'X');
+    }
+
+    [Fact]
     public async Task EmbeddedTrie_AnswersPrefixesAndWords_AndAMissingDictionaryThrows()
     {
         var trieService = new TrieService();

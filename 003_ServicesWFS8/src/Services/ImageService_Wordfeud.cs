@@ -520,6 +520,10 @@ namespace ServicesWFS8.Services
                     0.80m,
                     20);
 
+                // No right edge found: the loop ends here too.
+                if (checkRight < 0)
+                    break;
+
                 checkRight--;
                 checkLeft--;
                 SKRectI cellBitmapRectangle = new(checkLeft, topRackY, checkRight, bottomRackY);

@@ -124,13 +124,13 @@ namespace ServicesWFS8.Services
                     canvas.DrawBitmap(croppedbwLetterSKBitmap, 0, 0);
 
                     // Define paints for black and white pixels
-                    var blackPixelPaint = new SKPaint
+                    using var blackPixelPaint = new SKPaint
                     {
                         Color = SKColors.Yellow,
                         IsAntialias = false,
                         StrokeWidth = 1
                     };
-                    var whitePixelPaint = new SKPaint
+                    using var whitePixelPaint = new SKPaint
                     {
                         Color = SKColors.Blue,
                         IsAntialias = false,

@@ -76,9 +76,9 @@ namespace ServicesWFS8.Services
             catch (Exception ex)
             {
                 // After a failure, columns not yet started may be skipped. The partly filled
-                // result is still returned, and this console line is the only record of the
-                // failure.
+                // result is still returned, with an error that records the failure.
                 Console.WriteLine($"Error processing board cells: {ex.Message}");
+                ocrResult.OcrErrors.Add(new OcrError(OcrErrorType.Unknown, $"Error processing board cells: {ex.Message}"));
             }
 
             return ocrResult;
@@ -143,7 +143,8 @@ namespace ServicesWFS8.Services
                     break;
 
                 default:
-                    ocrResult.OcrErrors.Add(new OcrError(OcrErrorType.CellTypeNotRecognized, $"CellType not recognized at {x},{y}"));
+                    lock (_lock)
+                        ocrResult.OcrErrors.Add(new OcrError(OcrErrorType.CellTypeNotRecognized, $"CellType not recognized at {x},{y}"));
                     break;
             }
 
@@ -243,7 +244,8 @@ namespace ServicesWFS8.Services
                         // string.
                         if (letterInCell == "")
                         {
-                            ocrResult.OcrErrors.Add(new OcrError(OcrErrorType.RackLetterNotRecognized, $"Rack-Letter not recognized at position {x}"));
+                            lock (_lock)
+                                ocrResult.OcrErrors.Add(new OcrError(OcrErrorType.RackLetterNotRecognized, $"Rack-Letter not recognized at position {x}"));
                         }
 
                         rackTile = new RackTile(letterInCell);
@@ -257,7 +259,8 @@ namespace ServicesWFS8.Services
                     break;
 
                 default:
-                    ocrResult.OcrErrors.Add(new OcrError(OcrErrorType.CellTypeNotRecognized, $"CellType not recognized in Rack at {x},0"));
+                    lock (_lock)
+                        ocrResult.OcrErrors.Add(new OcrError(OcrErrorType.CellTypeNotRecognized, $"CellType not recognized in Rack at {x},0"));
                     break;
             }
 

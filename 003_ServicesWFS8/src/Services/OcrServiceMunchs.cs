@@ -37,7 +37,7 @@ namespace ServicesWFS8.Services
             OcrResult ocrResult = new OcrResult(wfDictionary, null, null, 15, 15);
 
             // convert stream to SKBitmap and find the grid lines
-            SKBitmap screenSKBitmap = await imageService.ConvertStreamToBitmapAsync(screenshotPhotoStream);
+            using SKBitmap screenSKBitmap = await imageService.ConvertStreamToBitmapAsync(screenshotPhotoStream);
 
             // This empty dictionary is replaced by the result of the grid detection below.
             GridCellDictionary gridCellDict = new GridCellDictionary();

@@ -271,9 +271,9 @@ namespace ServicesWFS8.Services
 
         /// <summary>
         /// Tries every position on the line as the first cell of a word. An empty cell gets each
-        /// rack character in turn; an occupied cell starts from the board letter. Each rack
-        /// character is taken out before the search and put back at the same index afterwards, so
-        /// modifiedRack equals the full rack again between attempts.
+        /// rack character in turn, a blank as each letter; an occupied cell starts from the board
+        /// letter. Each rack character is taken out before the search and put back at the same
+        /// index afterwards, so modifiedRack equals the full rack again between attempts.
         /// </summary>
         public List<Solution> GetValidLineSolutions(Trie trie, char[] line, int lineIndex, Direction direction)
         {
@@ -301,28 +301,34 @@ namespace ServicesWFS8.Services
                         // Removing the tile keeps it from being placed again deeper in the search.
                         modifiedRack = modifiedRack.Remove(rackIndex, 1);
 
-                        // add in the word
-                        usedFromRack += letter;
-                        AddTileToSolution(primarySolutionTrack, letter, position, lineIndex, direction, false, false);
+                        // a blank is tried as each letter of the dictionary, as deeper in the search
+                        bool isBlank = letter == '*';
+                        foreach (char placedLetter in isBlank ? _dictionaryWhiteList : letter.ToString())
+                        {
+                            // add in the word
+                            usedFromRack += placedLetter;
+                            AddTileToSolution(primarySolutionTrack, placedLetter, position, lineIndex, direction, false, isBlank);
 
-                        // now check the subsequent letters
-                        DepthFirstSearchAddValidWords(trie, primarySolutionTrack, line, position, lineIndex, direction, modifiedRack, usedFromRack, validLineSolutions);
+                            // now check the subsequent letters
+                            DepthFirstSearchAddValidWords(trie, primarySolutionTrack, line, position, lineIndex, direction, modifiedRack, usedFromRack, validLineSolutions);
+
+                            usedFromRack = usedFromRack.Remove(usedFromRack.Length - 1);
+
+                            // remove tile from primary solution track
+                            if (direction == Direction.Horizontal)
+                            {
+                                // RemoveTile takes (x, y), so the line position is x for a row and y
+                                // for a column.
+                                primarySolutionTrack.RemoveTile(position, lineIndex);
+                            }
+                            else
+                            {
+                                primarySolutionTrack.RemoveTile(lineIndex, position);
+                            }
+                        }
 
                         // replace the letter in the rack
                         modifiedRack = modifiedRack.Insert(rackIndex, letter.ToString());
-                        usedFromRack = usedFromRack.Remove(usedFromRack.Length - 1);
-
-                        // remove tile from primary solution track
-                        if (direction == Direction.Horizontal)
-                        {
-                            // RemoveTile takes (x, y), so the line position is x for a row and y
-                            // for a column.
-                            primarySolutionTrack.RemoveTile(position, lineIndex);
-                        }
-                        else
-                        {
-                            primarySolutionTrack.RemoveTile(lineIndex, position);
-                        }
                     }
 
                 }
@@ -529,8 +535,7 @@ namespace ServicesWFS8.Services
         /// <summary>
         /// Places each rack tile in the cell at positionAfterSolution and searches again from the
         /// same first letter, so the word grows one letter to the right per level. A blank is tried
-        /// as every whitelisted letter and flagged as blank. After the first '*' has been expanded
-        /// the loop stops, so rack tiles after it are not tried in this cell.
+        /// as every whitelisted letter and flagged as blank; the rack tiles after it are tried too.
         /// </summary>
         private void TestRackTilesIncludingBlanks(Trie trie, char[] line, Solution solution, string rack, string usedFromRack, List<Solution> validSolutions, int positionAfterSolution, int lineIndex, int firstLetterPosition, Direction direction)
         {
@@ -593,10 +598,6 @@ namespace ServicesWFS8.Services
                     {
                         solutionCopy.RemoveTile(lineIndex, positionAfterSolution);
                     }
-                }
-                if (rackLetter == '*')
-                {
-                    break;
                 }
             }
         }

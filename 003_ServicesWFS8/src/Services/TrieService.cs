@@ -54,8 +54,8 @@ namespace ServicesWFS8.Services
                 throw new FileNotFoundException($"Resource '{fileName}' not found. Available resources: {string.Join(", ", _resourceNames)}");
             }
 
-            // Initialize the Trie with the selected dictionary type
-            _cachedTrie = new Trie(wfDictionary);
+            // Initialize the Trie with the selected dictionary type; it is cached only once loaded
+            Trie trie = new Trie(wfDictionary);
 
             // Open the embedded resource stream
             using (Stream stream = _assembly.GetManifestResourceStream(fileName))
@@ -68,8 +68,9 @@ namespace ServicesWFS8.Services
                 }
 
                 // Deserialize from the stream asynchronously
-                await Task.Run(() => _cachedTrie.DeserializeFromStream(stream));
+                await Task.Run(() => trie.DeserializeFromStream(stream));
             }
+            _cachedTrie = trie;
             return _cachedTrie;
         }
 
