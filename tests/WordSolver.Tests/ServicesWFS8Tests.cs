@@ -131,6 +131,24 @@ public class ServicesWFS8Tests
     }
 
     [Fact]
+    public void DutchTileScores_InScrabbleGo_RaiseOnlyTheU()
+    {
+        Assert.Equal([2, 2, 2, 2, 4], "DRSTU".Select(c => WordfeudDictionaryHelper.GetTileLetterPoints(c.ToString(), WfDictionary.Dutch, SolverApp.ScrabbleGo)));
+    }
+
+    [Fact]
+    public void LetterPattern_ScaledBelowHalfItsSize_ReadsItsEdgePointsInsideTheLetter()
+    {
+        // A narrow I: 9 pixels wide against a 20-pixel pattern, black only in its last column.
+        var pattern = new LetterPattern('I', 20, 20, [(19, 0), (19, 10)], [(0, 0)]);
+        using var letter = new SKBitmap(9, 9);
+        letter.Erase(SKColors.White);
+        for (int y = 0; y < 9; y++) letter.SetPixel(8, y, SKColors.Black);
+
+        Assert.True(pattern.IsLetter(letter));
+    }
+
+    [Fact]
     public async Task EmbeddedTrie_AnswersPrefixesAndWords_AndAMissingDictionaryThrows()
     {
         var trieService = new TrieService();

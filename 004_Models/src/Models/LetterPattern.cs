@@ -33,8 +33,6 @@ public class LetterPattern
 
         foreach (var pixel in convertedLetterPattern.BlackPixels)
         {
-            // A scaled point that lands exactly on Width or Height would fall outside the bitmap,
-            // since rounding can reach that edge.
             var bitmapPixelValue = croppedbwLetterSKBitmap.GetPixel(pixel.x, pixel.y);
             if (bitmapPixelValue.Red > 128) return false;
         }
@@ -49,15 +47,17 @@ public class LetterPattern
     /// <summary>
     /// Scales the template to the bitmap by rounding. For example, with a reference width of 20 and
     /// a bitmap width of 30, x=7 maps to round(10.5)=10 (banker's rounding). Pixels that round to
-    /// the same point merge in the set.
+    /// the same point merge in the set. A point that rounds to Width or Height is kept on the last
+    /// column or row, inside the bitmap.
     /// </summary>
     public LetterPattern ScalePatternToImageSize(SKBitmap croppedbwLetterSKBitmap)
     {
         float scaleX = (float)croppedbwLetterSKBitmap.Width / ReferenceWidth;
         float scaleY = (float)croppedbwLetterSKBitmap.Height / ReferenceHeight;
 
-        var scaledBlackPixels = BlackPixels.Select(pixel => (x: (int)Math.Round(pixel.x * scaleX), y: (int)Math.Round(pixel.y * scaleY))).ToHashSet();
-        var scaledWhitePixels = WhitePixels.Select(pixel => (x: (int)Math.Round(pixel.x * scaleX), y: (int)Math.Round(pixel.y * scaleY))).ToHashSet();
+        int maxX = croppedbwLetterSKBitmap.Width - 1, maxY = croppedbwLetterSKBitmap.Height - 1;
+        var scaledBlackPixels = BlackPixels.Select(pixel => (x: Math.Min((int)Math.Round(pixel.x * scaleX), maxX), y: Math.Min((int)Math.Round(pixel.y * scaleY), maxY))).ToHashSet();
+        var scaledWhitePixels = WhitePixels.Select(pixel => (x: Math.Min((int)Math.Round(pixel.x * scaleX), maxX), y: Math.Min((int)Math.Round(pixel.y * scaleY), maxY))).ToHashSet();
 
         return new LetterPattern(Letter,croppedbwLetterSKBitmap.Height, croppedbwLetterSKBitmap.Width, scaledBlackPixels, scaledWhitePixels);
     }

@@ -340,8 +340,7 @@ public static class WordfeudDictionaryHelper
                     default:
                         return 0;
                 }
-            // Dutch ScrabbleGo values differ both ways: D, R, S, T, U rise to 4 while I, B and P
-            // drop.
+            // Dutch ScrabbleGo values differ both ways: U rises to 4 while I, B and P drop.
             case WfDictionary.Dutch:
                 switch (tile)
                 {
@@ -357,6 +356,7 @@ public static class WordfeudDictionaryHelper
                     case "R":
                     case "S":
                     case "T":
+                        return 2;
                     case "U":
                         if (solverApp == SolverApp.ScrabbleGo) return 4;
                         return 2;
