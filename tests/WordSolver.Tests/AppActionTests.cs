@@ -163,6 +163,7 @@ public class AppActionTests : IDisposable
         host.Do("tap Import");
         Assert.Equal("*SUEAGM", Rack(host));
         Assert.Contains(Board(host).Solutions, s => s.Tiles.Any(t => t.IsBlank));
+        var bestWithBlanks = Board(host).Solutions.Max(s => s.Points);
 
         host.Do("tab settings");
         host.Do("toggle 0");
@@ -171,6 +172,8 @@ public class AppActionTests : IDisposable
         host.Do("tap Import");
         Assert.NotEmpty(Board(host).Solutions);
         Assert.DoesNotContain(Board(host).Solutions, s => s.Tiles.Any(t => t.IsBlank));
+        // The blank versions of a move push out none of the moves with real tiles.
+        Assert.True(bestWithBlanks >= Board(host).Solutions.Max(s => s.Points));
     }
 
     [Fact]

@@ -124,7 +124,8 @@ public class Solution : INotifyPropertyChanged
 
     /// <summary>
     /// Two moves count as the same when the first new tile of each sits on the same cell with the
-    /// same letter, and either the word and direction match or each lays exactly one new tile.
+    /// same letter, both or neither use a blank, and either the word and direction match or each
+    /// lays exactly one new tile.
     /// </summary>
     public bool IsRedundant(Solution otherSolution)
     {
@@ -141,7 +142,8 @@ public class Solution : INotifyPropertyChanged
                 var tile1Letter = tile1.Letter.HasValue ? (int?)tile1.Letter.Value : null;
                 var tile2Letter = tile2.Letter.HasValue ? (int?)tile2.Letter.Value : null;
 
-                if (tile1Letter == tile2Letter)
+                // A blank scores nothing, so a move with a blank differs from the same move with real tiles.
+                if (tile1Letter == tile2Letter && Tiles.Any(tile => tile.IsBlank) == otherSolution.Tiles.Any(tile => tile.IsBlank))
                 {
                     // Check if the tiles are the same and at the same position
                     return true;
