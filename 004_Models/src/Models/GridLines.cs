@@ -34,12 +34,12 @@ public class GridLines
                 int x = Horizontal[columnIndex];
                 // SKRectI takes left, top, right, bottom, so these are the next line's
                 // coordinates, not sizes.
-                int width = Horizontal[columnIndex + 1];
+                int right = Horizontal[columnIndex + 1];
                 int y = Vertical[rowIndex] + 1; // Add 1 to reduce gridline width from rectangle
-                int height = Vertical[rowIndex + 1];
+                int bottom = Vertical[rowIndex + 1];
 
                 var skPointKey = new SKPoint(columnIndex, rowIndex);
-                var skRectI = new SKRectI(x, y, width, height);
+                var skRectI = new SKRectI(x, y, right, bottom);
 
                 dictionary.AddGridCell(skPointKey, skRectI);
             }

@@ -68,7 +68,7 @@ public static class WordfeudDictionaryHelper
     /// </summary>
     public static string GetCharacterWhiteListForOcr(WfDictionary wfDictionary)
     {
-        var characterWHitelist = GetCharacterWhiteList(wfDictionary);
+        var characterWhitelist = GetCharacterWhiteList(wfDictionary);
 
         var foreignWhitelistChars = "";
 
@@ -112,7 +112,7 @@ public static class WordfeudDictionaryHelper
         }
         // Own letters first, then foreign ones, e.g. Danish gives its 27 letters followed by
         // "WQÄÖÜ".
-        return characterWHitelist + foreignWhitelistChars;
+        return characterWhitelist + foreignWhitelistChars;
     }
 
     /// <summary>
