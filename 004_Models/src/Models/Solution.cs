@@ -139,11 +139,8 @@ public class Solution : INotifyPropertyChanged
             if (tile1 != null && tile2 != null && tile1.Position.Equals(tile2.Position))
             {
                 //Check for being sure words cannot differ if using another rack tile to make same word.
-                var tile1Letter = tile1.Letter.HasValue ? (int?)tile1.Letter.Value : null;
-                var tile2Letter = tile2.Letter.HasValue ? (int?)tile2.Letter.Value : null;
-
                 // A blank scores nothing, so a move with a blank differs from the same move with real tiles.
-                if (tile1Letter == tile2Letter && Tiles.Any(tile => tile.IsBlank) == otherSolution.Tiles.Any(tile => tile.IsBlank))
+                if (tile1.Letter == tile2.Letter && Tiles.Any(tile => tile.IsBlank) == otherSolution.Tiles.Any(tile => tile.IsBlank))
                 {
                     // Check if the tiles are the same and at the same position
                     return true;
