@@ -97,32 +97,31 @@ namespace ServicesWFS8.Services
             // the last row.
             var startY = topY + sKBitmap.Width + 25;
             var bottomY = FindBottomOuterEdge(sKBitmap, startY);
-            var borderTryMargin = 15;
-            var edgeMargin = 15;
+            var rows = 15;
+            var columns = 15;
             var halfBorderWidth = GetHalfInnerBorderWidth(sKBitmap, 7m, 1080, true);
             var innerEdgeTryMargin = 10;
 
             // leftY and rightY hold x positions from the outer edge scans and bound the horizontal
             // range of these searches.
-            var topInnerY = FindTopInnerEdge(sKBitmap, leftY, rightY, topY, edgeMargin, innerEdgeTryMargin);
+            var topInnerY = FindTopInnerEdge(sKBitmap, leftY, rightY, topY, columns, innerEdgeTryMargin);
             // Each inner edge is moved outward by half a border width. Every side except the top
             // moves one more pixel.
             topInnerY -= halfBorderWidth;
-            var bottomInnerY = FindBottomInnerEdge(sKBitmap, leftY, rightY, bottomY, edgeMargin, innerEdgeTryMargin);
+            var bottomInnerY = FindBottomInnerEdge(sKBitmap, leftY, rightY, bottomY, columns, innerEdgeTryMargin);
             bottomInnerY += halfBorderWidth + 1;
 
             var linetryMargin = 20;
             // The left and right inner edges need the top and bottom inner rows, so they must be
             // found after them.
-            var leftInnerX = FindLeftInnerEdge(sKBitmap, topInnerY, bottomInnerY, leftY, edgeMargin, innerEdgeTryMargin, linetryMargin);
+            var leftInnerX = FindLeftInnerEdge(sKBitmap, topInnerY, bottomInnerY, leftY, columns, innerEdgeTryMargin, linetryMargin);
             leftInnerX -= halfBorderWidth + 1;
 
-            var rightInnerX = FindRightInnerEdge(sKBitmap, topInnerY, bottomInnerY, rightY, edgeMargin, innerEdgeTryMargin, linetryMargin);
+            var rightInnerX = FindRightInnerEdge(sKBitmap, topInnerY, bottomInnerY, rightY, columns, innerEdgeTryMargin, linetryMargin);
             rightInnerX += halfBorderWidth + 1;
 
             var boardRectangle = new SKRectI(leftInnerX, topInnerY, rightInnerX, bottomInnerY);
-            var rect = new RectanglePlus(boardRectangle, edgeMargin, borderTryMargin);
-            return rect;
+            return new RectanglePlus(boardRectangle, columns, rows);
         }
 
         /// <summary>
@@ -174,10 +173,10 @@ namespace ServicesWFS8.Services
                 {
                     // Keeps 10 px at each end of the row out of the line test.
                     var margin = 10;
-                    bool ignoreEdges = true;
+                    bool isColor = true;
                     bool checkForward = true;
                     var tryMargin = 0.9m;
-                    return GetLinePosition(ignoreEdges, ColorSet.CellBorderColors, Direction.Horizontal, checkForward, bitmap, margin, bitmap.Width - margin, y, highY, tryMargin, 20);
+                    return GetLinePosition(isColor, ColorSet.CellBorderColors, Direction.Horizontal, checkForward, bitmap, margin, bitmap.Width - margin, y, highY, tryMargin, 20);
                 }
             }
             return 1;
@@ -241,8 +240,8 @@ namespace ServicesWFS8.Services
                     var margin = 10;
                     var checkForward = false;
                     var tryMargin = 0.9m;
-                    bool ignoreEdges = true;
-                    return GetLinePosition(ignoreEdges, ColorSet.CellBorderColors, Direction.Horizontal, checkForward, bitmap, margin, bitmap.Width - margin, highY, y, tryMargin, 20);
+                    bool isColor = true;
+                    return GetLinePosition(isColor, ColorSet.CellBorderColors, Direction.Horizontal, checkForward, bitmap, margin, bitmap.Width - margin, highY, y, tryMargin, 20);
                 }
             }
             return 1;
@@ -305,9 +304,9 @@ namespace ServicesWFS8.Services
             var bottomRackY = GetRackBottom(screenshotSKBitmap, topRackY);
 
             var paintLeft = 0;
-            // This holds the rack height and is used as the expected tile width. With a 120 px
-            // rack, the jump after each left edge is 108 px.
-            var paintRight = bottomRackY - topRackY;
+            // The rack height is used as the expected tile width. With a 120 px rack, the jump
+            // after each left edge is 108 px.
+            var rackHeight = bottomRackY - topRackY;
 
             for (int i = 0; i < maxLetters; i++)
             {
@@ -317,7 +316,7 @@ namespace ServicesWFS8.Services
                 var checkLeft = GetLinePosition(true, ColorSet.Tile_Colors, Direction.Vertical, true, screenshotSKBitmap, paintLeft, screenshotSKBitmap.Width, topRackY, bottomRackY, 0.60m, 20);
                 if (checkLeft < 0)
                     break;
-                paintLeft = checkLeft + (int)(paintRight * 0.9m);
+                paintLeft = checkLeft + (int)(rackHeight * 0.9m);
 
                 var checkRight = GetLinePosition(false, ColorSet.Tile_Colors, Direction.Vertical, true, screenshotSKBitmap, paintLeft, screenshotSKBitmap.Width, topRackY, bottomRackY, 0.80m, 20);
                 checkRight--;
@@ -336,7 +335,7 @@ namespace ServicesWFS8.Services
 
         private int GetRackTop(SKBitmap sKBitmap, GridCellDictionary boardCellDictionary)
         {
-            bool ignoreEdges = true;
+            bool isColor = true;
             bool checkForward = true;
             var tryMargin = 0.09m;
             var xStartTopRack = 0;
@@ -347,7 +346,7 @@ namespace ServicesWFS8.Services
             // rack.
             var searchTopRackYStart = boardCellDictionary.BottomY() + startEdgeDistance;
             var searchTopRackYEnd = sKBitmap.Height;
-            var topRackY = GetLinePosition(ignoreEdges, ColorSet.Tile_Colors, Direction.Horizontal, checkForward, sKBitmap, xStartTopRack, xEndTopRack, searchTopRackYStart, searchTopRackYEnd, tryMargin, 20);
+            var topRackY = GetLinePosition(isColor, ColorSet.Tile_Colors, Direction.Horizontal, checkForward, sKBitmap, xStartTopRack, xEndTopRack, searchTopRackYStart, searchTopRackYEnd, tryMargin, 20);
 
             return topRackY;
         }
@@ -358,7 +357,7 @@ namespace ServicesWFS8.Services
         /// </summary>
         private int GetRackBottom(SKBitmap sKBitmap, int rackTop)
         {
-            bool ignoreEdges = false;
+            bool isColor = false;
             bool checkForward = true;
             var tryMargin = 0.97m;
             var xStart = 0;
@@ -370,7 +369,7 @@ namespace ServicesWFS8.Services
             colorsToFind.AddRange(ColorSet.Tile_Colors);
             colorsToFind.AddRange(ColorSet.LetterColors);
 
-            var bottomY = GetLinePosition(ignoreEdges, colorsToFind, Direction.Horizontal, checkForward, sKBitmap, xStart, xEnd, yStart, yEnd, tryMargin, 20);
+            var bottomY = GetLinePosition(isColor, colorsToFind, Direction.Horizontal, checkForward, sKBitmap, xStart, xEnd, yStart, yEnd, tryMargin, 20);
             return bottomY;
         }
 

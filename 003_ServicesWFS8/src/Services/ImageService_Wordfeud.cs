@@ -104,12 +104,11 @@ namespace ServicesWFS8.Services
 
             var boardBottom = GetBoardBottom(screenshotBitmap, boardTop, boardLeft, boardRight);
 
-            var borderTryMargin = 15;
-            var edgeMargin = 15;
+            var rows = 15;
+            var columns = 15;
 
             var boardRectangle = new SKRectI(boardLeft, boardTop, boardRight, boardBottom);
-            var rect = new RectanglePlus(boardRectangle, edgeMargin, borderTryMargin);
-            return rect;
+            return new RectanglePlus(boardRectangle, columns, rows);
         }
 
 
@@ -146,9 +145,8 @@ namespace ServicesWFS8.Services
         /// <returns></returns>
         private int GetRightXWhereColorsStart(SKBitmap bitmap, List<SKColor> colors)
         {
-            //To avoid the Green Banner make it ignore Edges
-            var ignoreEdges = true;
-            // or instead: To avoid the Green Bannet check from the right
+            var isColor = true;
+            // To avoid the Green Banner check from the right
             var checkForward = false;
             var xStart = bitmap.Width / 2;
             var xEnd = bitmap.Width;
@@ -157,7 +155,7 @@ namespace ServicesWFS8.Services
             var direction = Direction.Vertical;
             var tryMargin = 0.2m;
             var tryMax = 2;
-            var x = GetLinePosition(ignoreEdges, colors, direction, checkForward, bitmap,
+            var x = GetLinePosition(isColor, colors, direction, checkForward, bitmap,
                 xStart, xEnd, yLowEnd, yHighEnd, tryMargin, tryMax);
             return x;
 
@@ -169,7 +167,7 @@ namespace ServicesWFS8.Services
         /// </summary>
         private int GetBoardLeft(SKBitmap sKBitmap, int topBandBottomY, int halfBorderWidth)
         {
-            var ignoreEdges = true;
+            var isColor = true;
             var colorsToFind = ColorSet.CellBorderColors;
             var checkForward = true;
             var direction = Direction.Vertical;
@@ -181,7 +179,7 @@ namespace ServicesWFS8.Services
             var xEnd = (int)(sKBitmap.Width * 0.6);
             var tryMargin = 0.6m;
             var tryMax = 10;
-            var x = GetLinePosition(ignoreEdges, ColorSet.AnyCellColors, direction, checkForward, sKBitmap,
+            var x = GetLinePosition(isColor, ColorSet.AnyCellColors, direction, checkForward, sKBitmap,
                 0, 1, yLowStart, yHighStart, tryMargin, tryMax);
             if (x == -1)
             {
@@ -229,9 +227,8 @@ namespace ServicesWFS8.Services
         {
             var colorsThatWillIdentifyBoardEnd = ColorSet.CellBorderColors;
             var direction = Direction.Vertical;
-            //To avoid the Green Banner make it ignore Edges
-            var ignoreEdges = true;
-            // or instead: To avoid the Green Bannet check from the right
+            var isColor = true;
+            // To avoid the Green Banner check from the right
             var checkForward = false;
             var yLowEnd = topBandBottomY * 2;
             var yHighEnd = bitmap.Height - (topBandBottomY * 2);
@@ -240,22 +237,22 @@ namespace ServicesWFS8.Services
             var xEnd = bitmap.Width;
             var tryMargin = 0.6m;
             var tryMax = 10;
-            var x = GetLinePosition(ignoreEdges, ColorSet.AnyCellColors, Direction.Vertical, forwards: false, bitmap,
+            var x = GetLinePosition(isColor, ColorSet.AnyCellColors, Direction.Vertical, forwards: false, bitmap,
                 xEnd - 3, xEnd, yLowEnd, yHighEnd, tryMargin, tryMax);
             if (x > -1)
             {
                 return bitmap.Width - 1;
             }
 
-            ignoreEdges = false;
+            isColor = false;
             checkForward = false;
-            var fromcenter = GetLinePosition(ignoreEdges, ColorSet.OutsideBoardColors, direction, checkForward, bitmap,
+            var fromcenter = GetLinePosition(isColor, ColorSet.OutsideBoardColors, direction, checkForward, bitmap,
     xStart, xEnd, yLowEnd, yHighEnd, tryMargin, tryMax);
             var tryMargin2 = 0.2m;
             var tryMax2 = 15;
             // The border is searched only between the start column and the outside-board column
             // found from the right.
-            x = GetLinePosition(ignoreEdges, colorsThatWillIdentifyBoardEnd, direction, checkForward, bitmap,
+            x = GetLinePosition(isColor, colorsThatWillIdentifyBoardEnd, direction, checkForward, bitmap,
                 xStart, fromcenter, yLowEnd, yHighEnd, tryMargin2, tryMax2);
             var x2 = x - 1;// its an array so minus one
                            // lets take back (and down a bit) 
@@ -269,7 +266,7 @@ namespace ServicesWFS8.Services
                 var tryMargin3 = 0.2m;
                 var tryMax3 = 15;
                 // Try to find an alternative border - non the little noise
-                var xTry = GetLinePosition(ignoreEdges, colorsThatWillIdentifyBoardEnd, direction, checkForward, bitmap,
+                var xTry = GetLinePosition(isColor, colorsThatWillIdentifyBoardEnd, direction, checkForward, bitmap,
                     xStart, x2, yLowEnd, yHighEnd, tryMargin3, tryMax3);
                 if (xTry > -1)
                     x = xTry;
@@ -481,10 +478,10 @@ namespace ServicesWFS8.Services
             }
 
 
-            // The tile search begins at the board's left x. paintRight holds the rack height and
-            // is used as the expected tile width for the 90% jump.
+            // The tile search begins at the board's left x. The rack height is used as the
+            // expected tile width for the 90% jump.
             var paintLeft = x2;
-            var paintRight = bottomRackY - topRackY;
+            var rackHeight = bottomRackY - topRackY;
 
             for (int i = 0; i < maxLetters; i++)
             {
@@ -506,7 +503,7 @@ namespace ServicesWFS8.Services
                 if (checkLeft < 0)
                     break;
 
-                paintLeft = checkLeft + (int)(paintRight * 0.9m);
+                paintLeft = checkLeft + (int)(rackHeight * 0.9m);
 
                 var checkRight = GetLinePosition(false,
                     ColorSet.Tile_Colors,

@@ -105,13 +105,13 @@ namespace ServicesWFS8.Services
                 halfInnerBorderWidth = GetHalfInnerBorderWidth(sKBitmap, 7, 1080, useWidth: true);
             }
 
-            int innerEdgeVerticalColor = 10;
+            int minConsecutivePixels = 10;
             int innerEdgeVerticalYTop = FindTopInnerEdge(sKBitmap, 
                 outerEdgeHorizontalLeft, 
                 outerEdgeHorizontalRight, 
                 outerEdgeVerticalYTop,
                 cols, 
-                innerEdgeVerticalColor);
+                minConsecutivePixels);
             if (innerEdgeVerticalYTop == -1)
             {
                 // Scales with width: at 1080 px wide this is 7 px below the outer edge, and at 540
@@ -130,7 +130,7 @@ namespace ServicesWFS8.Services
                 outerEdgeHorizontalRight, 
                 outerEdgeVerticalYBottomTmp,
                 cols, 
-                innerEdgeVerticalColor);
+                minConsecutivePixels);
             if (innerEdgeVerticalYBottom == -1)
             {
                 // The factor is negative, so subtracting it moves the bottom down: at width 1080
@@ -143,10 +143,10 @@ namespace ServicesWFS8.Services
             {
                 boardBottom = innerEdgeVerticalYBottom + halfInnerBorderWidth;
             }
-            int horizontalOuterEdgeMin = 10;
+            int colorThreshold = 10;
             // The left and right searches take the board top and bottom just computed, so they
             // must follow them.
-            int innerEdgeLeft = FindLeftInnerEdge(sKBitmap, boardTop, boardBottom, outerEdgeHorizontalLeft, rows, innerEdgeVerticalColor, horizontalOuterEdgeMin);
+            int innerEdgeLeft = FindLeftInnerEdge(sKBitmap, boardTop, boardBottom, outerEdgeHorizontalLeft, rows, minConsecutivePixels, colorThreshold);
             if (innerEdgeLeft == -1)
             {
                 // At width 1080 this is 10 px inside the outer left edge.
@@ -157,7 +157,7 @@ namespace ServicesWFS8.Services
             {
                 boardLeft = innerEdgeLeft - halfInnerBorderWidth;
             }
-            int innerEdgeRight = FindRightInnerEdge(sKBitmap, boardTop, boardBottom, outerEdgeHorizontalRight, rows, innerEdgeVerticalColor, horizontalOuterEdgeMin);
+            int innerEdgeRight = FindRightInnerEdge(sKBitmap, boardTop, boardBottom, outerEdgeHorizontalRight, rows, minConsecutivePixels, colorThreshold);
             if (innerEdgeRight == -1)
             {
                 // The factor is negative again: at width 1080 the right edge lands 9 px right of
@@ -191,19 +191,18 @@ namespace ServicesWFS8.Services
         /// </summary>
         private int FindTopOuterEdge(SKBitmap bitmap)
         {
-            var middleX = bitmap.Width / 2;
-            bool searForFirst = true;
-            bool logMe = true;
+            bool isColor = true;
+            bool forwards = true;
             int xLeftOffsetParam = 10;
             int verticalYTop = 0;
             int verticalYBottom = bitmap.Height;
             decimal filledmatchRatiobgParam = 0.95m;
             int matchToleranceBg = 20;
             int newoutterYTop = GetLinePosition(
-                searForFirst,
+                isColor,
                 ColorSet.OutsideBoardColors,
                 Models.Models.Direction.Horizontal,
-                logMe,
+                forwards,
                 bitmap,
                 xMin: xLeftOffsetParam,
                 xMax: bitmap.Width - xLeftOffsetParam,
@@ -217,10 +216,10 @@ namespace ServicesWFS8.Services
                                 // while the borderlines are less than 100 % filling
                                 // because in detection below we need hte border line mid
             newoutterYTop = GetLinePosition(
-                searForFirst,
+                isColor,
                 ColorSet.OutsideBoardColors,
                 Models.Models.Direction.Horizontal,
-                logMe,
+                forwards,
                 bitmap,
                 xMin: xLeftOffsetParam,
                 xMax: bitmap.Width - xLeftOffsetParam,
@@ -229,13 +228,13 @@ namespace ServicesWFS8.Services
                 colorPercentage: filledmatchRatiobgParam,
                 colorThreshold: matchToleranceBg
             );
-            decimal filledmatchRatioBorderParam = (decimal)0.75;
+            decimal filledmatchRatioBorderParam = 0.75m;
             int matchToleranceGrid = 10;
             newoutterYTop = GetLinePosition(
-               searForFirst,
+               isColor,
                ColorSet.CellBorderColors,
                Models.Models.Direction.Horizontal,
-               logMe,
+               forwards,
                bitmap,
                xMin: xLeftOffsetParam,
                xMax: bitmap.Width - xLeftOffsetParam,
@@ -251,17 +250,17 @@ namespace ServicesWFS8.Services
         private Int32 FindLeftOuterEdge(SKBitmap bitmap, int yTop)
         {
             // Samples the row halfway down a board assumed to be as tall as the bitmap is wide.
-            int xleftBorderMid = yTop + bitmap.Width / 2;
+            int yLeftBorderMid = yTop + bitmap.Width / 2;
             // Returns 1, not -1, both when that row lies below the bitmap and when no border pixel
             // is on it.
-            if (xleftBorderMid > bitmap.Height - 1)
+            if (yLeftBorderMid > bitmap.Height - 1)
             {
                 return 1;
             }
 
             for (int x = 0; x < bitmap.Width; x++)
             {
-                SKColor color = bitmap.GetPixel(x, xleftBorderMid);
+                SKColor color = bitmap.GetPixel(x, yLeftBorderMid);
                 bool isMatch = IsColorMatch(color, ColorSet.CellBorderColors, 20);
                 if (isMatch)
                 {
@@ -273,15 +272,15 @@ namespace ServicesWFS8.Services
 
         private Int32 FindRightOuterEdge(SKBitmap bitmap, int yTop)
         {
-            int xRightBorderMid = yTop + bitmap.Width / 2;
-            if (xRightBorderMid > bitmap.Height - 1)
+            int yRightBorderMid = yTop + bitmap.Width / 2;
+            if (yRightBorderMid > bitmap.Height - 1)
             {
                 return 1;
             }
             // Scans right to left, so the first match is the rightmost border pixel.
             for (int x = bitmap.Width - 1; x >= 0; x--)
             {
-                SKColor color = bitmap.GetPixel(x, xRightBorderMid);
+                SKColor color = bitmap.GetPixel(x, yRightBorderMid);
                 bool isMatch = IsColorMatch(color, ColorSet.CellBorderColors, 20);
                 if (isMatch)
                 {
@@ -302,18 +301,17 @@ namespace ServicesWFS8.Services
             {
                 yStart = bitmap.Height - 1;
             }
-            var middleX = bitmap.Width / 2;
             int middleY = bitmap.Height / 2;
             int xLeftOffsetlocal = 10;
-            bool searchDirectionUp = true;
-            bool logMe = false;
-            decimal filledmatchRatiobgParam = (decimal).07;
+            bool isColor = true;
+            bool forwards = false;
+            decimal filledmatchRatiobgParam = 0.07m;
             int matchToleranceBg = 20;
             yStart = GetLinePosition(
-                searchDirectionUp,
+                isColor,
                 ColorSet.OutsideBoardColors,
                 Models.Models.Direction.Horizontal,
-                logMe,
+                forwards,
                 bitmap,
                 xMin: xLeftOffsetlocal,
                 xMax: bitmap.Width - xLeftOffsetlocal,
@@ -322,13 +320,13 @@ namespace ServicesWFS8.Services
                 colorPercentage: filledmatchRatiobgParam,
                 colorThreshold: matchToleranceBg
                 );
-            decimal filledmatchRatioBorderParam = (decimal).07;
+            decimal filledmatchRatioBorderParam = 0.07m;
             int matchToleranceGrid = 20;
             yStart = GetLinePosition(
-                searchDirectionUp,
+                isColor,
                ColorSet.CellBorderColors,
                Models.Models.Direction.Horizontal,
-               logMe,
+               forwards,
                bitmap,
                xMin: xLeftOffsetlocal,
                xMax: bitmap.Width - xLeftOffsetlocal,
@@ -349,15 +347,15 @@ namespace ServicesWFS8.Services
         {
             int yTop = bottomOuterEdge + 4;
             double minBottomOuterBorderSize = ((rightOuterEdge - leftOuterEdge) * 0.03);
-            bool searchDirectionUp = false;
-            bool logMe = true;
-            decimal filledmatchRatiobgParam = (decimal).07;
+            bool isColor = false;
+            bool forwards = true;
+            decimal filledmatchRatiobgParam = 0.07m;
             int matchToleranceBg = 20;
             var newBottomEdge = GetLinePosition(
-                searchDirectionUp,
+                isColor,
                 ColorSet.OutsideBoardColors,
                 Models.Models.Direction.Horizontal,
-                logMe,
+                forwards,
                 bitmap,
                 xMin: leftOuterEdge,
                 xMax: rightOuterEdge,
@@ -422,7 +420,7 @@ namespace ServicesWFS8.Services
             // skipped.
             int searchYStart = boardCellDictionary.BottomY() + rackYoffset;
             int rackTopY = 0;
-            int rackleftX = 0;
+            int searchXStart = 0;
             int searchXmid = screenshotSKBitmap.Width / 2;
             int minWhiteTileContinuousPixels = 50;
             // The count accumulates over the whole left half of the row rather than one run. The
@@ -431,7 +429,7 @@ namespace ServicesWFS8.Services
             for (int y = searchYStart; y < screenshotSKBitmap.Height; y++)
             {
                 int whiteTilePixels = 0;
-                for (int x = rackleftX; x < searchXmid; x++)
+                for (int x = searchXStart; x < searchXmid; x++)
                 {
                     SKColor pixelColor = screenshotSKBitmap.GetPixel(x, y);
 
@@ -462,7 +460,7 @@ namespace ServicesWFS8.Services
             {
                 int whitePixelCount = 0;
 
-                for (int x = rackleftX; x < screenshotSKBitmap.Width; x++)
+                for (int x = searchXStart; x < screenshotSKBitmap.Width; x++)
                 {
                     SKColor pixelColor = screenshotSKBitmap.GetPixel(x, y);
 
@@ -488,7 +486,7 @@ namespace ServicesWFS8.Services
             int rackLeftEdge = 0;
             // The left edge is one pixel before the first tile-coloured pixel on the rack's middle
             // row, or 0 if none is found.
-            for (int x = rackleftX; x < screenshotSKBitmap.Width; x++)
+            for (int x = searchXStart; x < screenshotSKBitmap.Width; x++)
             {
                 SKColor pixelColor = screenshotSKBitmap.GetPixel(x, rackYMid);
 
@@ -544,7 +542,7 @@ namespace ServicesWFS8.Services
 
         public override async Task<SKBitmap> PreProcessCellForOCRNoCrop(SKBitmap cellBitmap, bool useUmlauts)
         {
-            SKBitmap paintedBitmap = PaintBrightPixelsBlack(cellBitmap);
+            PaintBrightPixelsBlack(cellBitmap);
             SKBitmap bwCellBitmap = ConvertToBlackAndWhite(cellBitmap);
             SKBitmap croppedBitmap = await CleanCellFromBordersAndPoints(bwCellBitmap, useUmlauts);
 
