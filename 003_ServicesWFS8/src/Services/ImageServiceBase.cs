@@ -144,7 +144,7 @@ namespace ServicesWFS8.Services
             {
                 return -1;
             }
-            var requiredCount = (int)((direction == Direction.Vertical ? (decimal)(yMax - yMin) : (decimal)(xMax - xMin)) * colorPercentage);
+            var requiredCount = (int)((direction == Direction.Vertical ? yMax - yMin : xMax - xMin) * colorPercentage);
             int axis = forwards ? (direction == Direction.Vertical ? xMin : yMin) : (direction == Direction.Vertical ? xMax - 1 : yMax - 1);
 
             while (forwards ? axis < (direction == Direction.Vertical ? xMax : yMax) : axis >= (direction == Direction.Vertical ? xMin : yMin))
@@ -477,11 +477,11 @@ namespace ServicesWFS8.Services
             int borderHalfWidth;
             if (useWidth)
             {
-                borderHalfWidth = (int)Math.Round((decimal)skBitmap.Width * inspectedBorderWidthOrHeight / inspectedImageWidthOrHeight * 0.5M);
+                borderHalfWidth = (int)Math.Round(skBitmap.Width * inspectedBorderWidthOrHeight / inspectedImageWidthOrHeight * 0.5M);
             }
             else
             {
-                borderHalfWidth = (int)Math.Round((decimal)skBitmap.Height * inspectedBorderWidthOrHeight / inspectedImageWidthOrHeight * 0.5M);
+                borderHalfWidth = (int)Math.Round(skBitmap.Height * inspectedBorderWidthOrHeight / inspectedImageWidthOrHeight * 0.5M);
             }
             return borderHalfWidth;
         }
@@ -730,7 +730,7 @@ namespace ServicesWFS8.Services
         }
         /// <summary>
         /// Unlike the board check, there are no bonus colours here, and an unmatched colour gives
-        /// Undefined instead of Tile.
+        /// Unknown instead of Letter.
         /// </summary>
         public CellTypeEnm GetRackTileCellTypeEnm(SKBitmap screenSKBitmap, SKRectI rackTileLetterRect)
         {

@@ -32,7 +32,7 @@ namespace ServicesWFS8.Services
 
             // Each tile is paired with a Cell of the same letter and coordinates, so BoardTiles
             // and BoardCells have to be edited together. In the Tile arguments, true means the
-            // cell holds a letter and false means it is not a blank; SolverApp is left NotSet.
+            // cell holds a letter and false means it is not a blank; SolverApp is left None.
             // Words run along row 7 and down columns 5 and 8.
             ocrResult.BoardTiles.Add(new Tile('W', new(5, 7), true, false, SolverApp.None, WfDictionary.Dutch));
             ocrResult.BoardCells.Add(new Cell("W", 5, 7));

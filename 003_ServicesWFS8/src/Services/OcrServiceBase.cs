@@ -102,8 +102,8 @@ namespace ServicesWFS8.Services
                 case CellTypeEnm.Letter:
                     string letterInCell = await ImageProcessAndOcrCell(screenshotSKBitmap, letterRectangle, cellRectangle, x, y, useUmlauts);
                     // An empty reading still adds a tile below, with '\0' as its char because
-                    // FirstOrDefault returns that on an empty string. The O_50 error is what marks
-                    // it.
+                    // FirstOrDefault returns that on an empty string. The BoardLetterNotRecognized
+                    // error is what marks it.
                     if (letterInCell == "")
                     {
                         lock (_lock)
@@ -119,8 +119,8 @@ namespace ServicesWFS8.Services
                     boardCell.Chars = letter;
 
                     bool blank = false;
-                    bool hasLetter = true;
-                    Tile tile = new Tile(letter?.FirstOrDefault(), new Position(x, y), hasLetter, blank, SolverApp, WfDictionary);
+                    bool existingBoardTile = true;
+                    Tile tile = new Tile(letter?.FirstOrDefault(), new Position(x, y), existingBoardTile, blank, SolverApp, WfDictionary);
 
                     lock (_lock)
                         ocrResult.BoardTiles.Add(tile);
@@ -164,7 +164,7 @@ namespace ServicesWFS8.Services
             GridCellDictionary rackCellDict = await imageService.GetRackGridCellDictionary(screenSKBitmap, boardGridCellDictionary);
 
             // If the rack layout is invalid, the rack is skipped entirely: RackTiles stays empty
-            // and only O_70 is recorded.
+            // and only RackNotFound is recorded.
             if (!ValidateRackCellDict(rackCellDict, boardGridCellDictionary))
             {
                 ocrResult.OcrErrors.Add(new OcrError(OcrErrorType.RackNotFound, "Rack position not found"));

@@ -26,7 +26,7 @@ namespace ServicesWFS8.Services
 
         /// <summary>
         /// On a screenshot without a board it returns at once with Valid false and one
-        /// ValidationError. Otherwise rows and columns come from the detected grid and replace the
+        /// BoardNotFound error. Otherwise rows and columns come from the detected grid and replace the
         /// 15 by 15 given at construction.
         /// </summary>
         public override async Task<OcrResult> GetOcrResultAsync(Stream screenshotPhotoStream, WfDictionary wfDictionary)
@@ -39,10 +39,8 @@ namespace ServicesWFS8.Services
             // convert stream to SKBitmap and find the grid lines
             using SKBitmap screenSKBitmap = await imageService.ConvertStreamToBitmapAsync(screenshotPhotoStream);
 
-            // This empty dictionary is replaced by the result of the grid detection below.
-            GridCellDictionary gridCellDict = new GridCellDictionary();
             // this must set the GridCellDictionary because of water marks ("W")
-            gridCellDict = await imageService.GetBoardGridCellDictionary(screenSKBitmap);
+            GridCellDictionary gridCellDict = await imageService.GetBoardGridCellDictionary(screenSKBitmap);
 
             // Validate the screenshot image
             if (!gridCellDict.IsValidBoard())

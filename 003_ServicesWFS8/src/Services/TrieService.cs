@@ -41,11 +41,10 @@ namespace ServicesWFS8.Services
             }
 
             // Construct the resource filename based on the dictionary type (e.g., "Trie_Croatian.bin", "Trie_English.bin", etc.)
-            string fileName = "";
             // For WfDictionary.English_SOWPODS this gives
             // "WordfeudDictionaries.Dictionaries.Trie_English_SOWPODS.bin", so the enum name must match
             // the embedded file name.
-            fileName = "WordfeudDictionaries.Dictionaries." + $"Trie_{wfDictionary}.bin";
+            string fileName = $"WordfeudDictionaries.Dictionaries.Trie_{wfDictionary}.bin";
 
 
             // Check if the resource exists in the assembly
