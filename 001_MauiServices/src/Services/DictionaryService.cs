@@ -7,12 +7,12 @@ namespace MauiServices.Services
 	public class DictionaryService : IDictionaryService
     {
 		/// <summary>
-		/// Only the WordFeud variant follows the phone's language; the other two variants always
+		/// Only the Wordfeud variant follows the phone's language; the other two variants always
 		/// get a fixed list. Any other variant value falls through to the Dutch list.
 		/// </summary>
 		public WfDictionary GetDefaultDictionary(SolverApp solverApp)
 		{
-			var twoLetterISOCountryName = CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
+			var twoLetterISOLanguageName = CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
 
 			if (solverApp == SolverApp.WordsWithFriends)
 			{
@@ -26,7 +26,7 @@ namespace MauiServices.Services
 			{
 				// This is the two-letter language code, not a country, so a Norwegian phone must
 				// report "no" to match; "nb" or "nn" fall to the Dutch default.
-				switch (twoLetterISOCountryName)
+				switch (twoLetterISOLanguageName)
 				{
 					case "da":
 						return WfDictionary.Danish;

@@ -36,9 +36,9 @@ namespace MauiServices.Platforms.Android
             // complete this one.
             _tcsPermission = new TaskCompletionSource<bool>();
 
-            Permission check1 = ContextCompat.CheckSelfPermission(Platform.CurrentActivity, photoPermissionString);
+            Permission permissionStatus = ContextCompat.CheckSelfPermission(Platform.CurrentActivity, photoPermissionString);
 
-            if (check1 != Permission.Granted)
+            if (permissionStatus != Permission.Granted)
             {
                 ActivityCompat.RequestPermissions(Platform.CurrentActivity, new string[] { photoPermissionString }, 1);
                 // This waits until CompletePermissionRequest is called; if nothing calls it, the
@@ -47,9 +47,9 @@ namespace MauiServices.Platforms.Android
 
                 // The result passed to CompletePermissionRequest is ignored; the granted state is
                 // read again from the system instead.
-                check1 = ContextCompat.CheckSelfPermission(Platform.CurrentActivity, photoPermissionString);
+                permissionStatus = ContextCompat.CheckSelfPermission(Platform.CurrentActivity, photoPermissionString);
             }
-            return check1 == Permission.Granted;
+            return permissionStatus == Permission.Granted;
         }
 
         public async Task<bool> CheckPhotoPermissionGrantedAsync()

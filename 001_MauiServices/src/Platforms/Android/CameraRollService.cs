@@ -114,8 +114,7 @@ namespace MauiServices.Platforms.Android
             returnValue.Date = DateTime.MinValue;
 
             LogDebug("Checking permission status...");
-            PermissionStatus status = PermissionStatus.Unknown;
-            status = await GetPermissionStatusToGetPicture();
+            PermissionStatus status = await GetPermissionStatusToGetPicture();
             LogDebug($"Current permission status: {status}");
 
             // The permission is requested only after the check fails, so the user is prompted only
@@ -172,9 +171,8 @@ namespace MauiServices.Platforms.Android
                                     if (date > returnValue.Date)
                                     {
                                         returnValue.Date = date;
-                                        int data = cursor.GetColumnIndexOrThrow(MediaStore.Images.Media.InterfaceConsts.Data);
-                                        string path1 = cursor.GetString(data);
-                                        returnValue.Path = path1;
+                                        int dataColumnIndex = cursor.GetColumnIndexOrThrow(MediaStore.Images.Media.InterfaceConsts.Data);
+                                        returnValue.Path = cursor.GetString(dataColumnIndex);
                                     }
                                 } while (cursor.MoveToNext());
 
@@ -262,9 +260,8 @@ namespace MauiServices.Platforms.Android
                                 if (newDate > date)
                                 {
                                     date = newDate;
-                                    int data = cursor.GetColumnIndexOrThrow(MediaStore.Images.Media.InterfaceConsts.Data);
-                                    string path1 = cursor.GetString(data);
-                                    returnValue = path1;
+                                    int dataColumnIndex = cursor.GetColumnIndexOrThrow(MediaStore.Images.Media.InterfaceConsts.Data);
+                                    returnValue = cursor.GetString(dataColumnIndex);
                                 }
                             } while (cursor.MoveToNext());
 
