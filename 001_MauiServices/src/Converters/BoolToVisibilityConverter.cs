@@ -13,7 +13,7 @@ namespace MauiServices.Converters
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // Throws if the value is null or not a bool.
-            return (bool)value ? true : false;
+            return (bool)value;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

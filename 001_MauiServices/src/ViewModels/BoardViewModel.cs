@@ -548,12 +548,10 @@ namespace MauiServices.ViewModels
 
 
                 // The stored dictionary name is parsed back into the enum. A missing or unparsable
-                // value falls back to the app's default dictionary, so dict always has a value and
-                // tmpDict.Value cannot throw.
-                WfDictionary? tmpDict = await settingsService.Get<string>(SettingsKeys.Dictionary, defaultDictionary.ToString()).ConfigureAwait(false) is string dictString
+                // value falls back to the app's default dictionary.
+                WfDictionary dict = await settingsService.Get<string>(SettingsKeys.Dictionary, defaultDictionary.ToString()).ConfigureAwait(false) is string dictString
                 ? Enum.TryParse(dictString, out WfDictionary dictionary) ? dictionary : defaultDictionary
                 : defaultDictionary;
-                WfDictionary dict = tmpDict.Value;
 
                 // OCR and trie loading run in parallel and do not depend on each other. The total
                 // wait is the longer of the two, not their sum.
@@ -922,10 +920,9 @@ $"Hi Support Team,\n\nThis is my device information:\n\n{deviceInfoTxt}\n\nThere
         {
             // The screen width in pixels is divided by density to give device-independent units,
             // which is the unit MAUI layouts use.
-            double boardWidthHeightTmp = DeviceDisplay.MainDisplayInfo.Width / DeviceDisplay.MainDisplayInfo.Density;
             double emptyMargin = 30;
             int cells = 15;
-            BoardWidthHeight = boardWidthHeightTmp - emptyMargin;
+            BoardWidthHeight = DeviceDisplay.MainDisplayInfo.Width / DeviceDisplay.MainDisplayInfo.Density - emptyMargin;
             double maxWidthHeightVal = 0.45;
             // The board is capped at 45% of screen height so the rack and results still fit. For
             // example, with a 411 by 891 unit screen, the width gives 381, which is capped to
