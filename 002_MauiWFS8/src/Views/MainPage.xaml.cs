@@ -26,7 +26,6 @@ namespace MauiWFS8.Views
         {
             InitializeComponent();
             _appConfig = appConfig;
-            bool test = _appConfig.TestVersion;  // To solve problem of _appConfig being assigned value after use in constructor
 
             _viewModel = viewModel;
             BindingContext = _viewModel;
@@ -358,9 +357,9 @@ namespace MauiWFS8.Views
 
             await MainThread.InvokeOnMainThreadAsync(() =>
             {
-                foreach (var matchControlView in borderLabelViews)
+                foreach (var borderLabelView in borderLabelViews)
                 {
-                    var position = GetPositionFromAutomationId(matchControlView.AutomationId);
+                    var position = GetPositionFromAutomationId(borderLabelView.AutomationId);
                     // Refuses a position outside the definitions created by
                     // AddRowsAndColumnsToBoard, rather than letting SetRow or SetColumn place the
                     // view outside the board.
@@ -368,9 +367,9 @@ namespace MauiWFS8.Views
                     {
                         throw new ArgumentOutOfRangeException($"Position ({position.X}, {position.Y}) is out of range for the grid.");
                     }
-                    wordFeudBoard.SetRow(matchControlView, position.Y);
-                    wordFeudBoard.SetColumn(matchControlView, position.X);
-                    wordFeudBoard.Children.Add(matchControlView);
+                    wordFeudBoard.SetRow(borderLabelView, position.Y);
+                    wordFeudBoard.SetColumn(borderLabelView, position.X);
+                    wordFeudBoard.Children.Add(borderLabelView);
                 }
             });
 
